@@ -1,0 +1,34 @@
+using System;
+namespace BraraVia
+{
+	class Utilities
+	{
+		public static String VersionNumberToString(int num)
+		{
+			int num0 = (int)(num/1000);
+			int num1 = (int)( (num-num0*1000)/100 );
+			int num2 = (int)( (num-num0*1000-num1*100)/10 );
+			int num3 = (int)( num-num0*1000-num1*100-num2*10 );
+			string sVerNumber = num0.ToString()+"."+num1.ToString()+"."+num2.ToString()+"."+num3.ToString();
+			return sVerNumber;
+		}
+		
+		public static int VersionNumberToInt(String sVerNumber)
+		{
+			string [] SubTokens = sVerNumber.Split('.');
+			int nSubTokens = SubTokens.Length;
+			//we expect no more than 4 ints separated by .
+			int Increment = 1000;
+			int retVal = 0;
+			if(nSubTokens > 4 )
+				return 0;
+			for(int i = 0; i < 4; i++)
+			{
+				int val = int.Parse(SubTokens[i])*Increment;
+				retVal+= val;
+				Increment /= 10;
+			}
+			return retVal;
+		}
+	}
+}
