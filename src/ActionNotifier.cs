@@ -42,6 +42,7 @@ namespace BraraVia
             uPnPWorkerStopped,
             RecorderStarted,
             RecoderStopped,
+            RecorderStartFailed,
             bMonitorStarted,
             bMonitorStopped,
             TCP_Connect,

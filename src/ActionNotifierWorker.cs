@@ -14,26 +14,26 @@ namespace BraraVia {
 
         #region Get/Set
 
-        internal Netsnap.Controls.Led WebLed {
+        internal Braravia.Controls.Led WebLed {
             get { return _WebLed; }
             set { _WebLed = value; }
         }
 
-        private Netsnap.Controls.Led _WebLed;
+        private Braravia.Controls.Led _WebLed;
 
-        internal Netsnap.Controls.Led AnnLed {
+        internal Braravia.Controls.Led AnnLed {
             get { return _AnnLed; }
             set { _AnnLed = value; }
         }
 
-        private Netsnap.Controls.Led _AnnLed;
+        private Braravia.Controls.Led _AnnLed;
 
-        internal Netsnap.Controls.Led RecLed {
+        internal Braravia.Controls.Led RecLed {
             get { return _RecLed; }
             set { _RecLed = value; }
         }
 
-        private Netsnap.Controls.Led _RecLed;
+        private Braravia.Controls.Led _RecLed;
 
         internal StatusStrip StatusLine {
             get { return _StatusLine; }
@@ -231,7 +231,7 @@ namespace BraraVia {
         /// <summary>
         /// Sets the color of the LED
         /// </summary>
-        private void TurnLED (Netsnap.Controls.Led ld, Color color)
+        private void TurnLED (Braravia.Controls.Led ld, Color color)
         {
 
             // BeginInvoke posts the call to the UI thread and returns without waiting. The
@@ -244,7 +244,7 @@ namespace BraraVia {
             }
         }
 
-        private void TurnOnLED (Netsnap.Controls.Led ld, bool p)
+        private void TurnOnLED (Braravia.Controls.Led ld, bool p)
         {
             if (ld.InvokeRequired) {
                 ld.BeginInvoke (new EnableWebLEDDelegate (TurnOnLED), ld, p);
@@ -328,8 +328,8 @@ namespace BraraVia {
         }
 
         #region delagate's
-        private delegate void EnableWebLEDDelegate (Netsnap.Controls.Led ld, bool bEnable);
-        private delegate void TurnLedDelegate (Netsnap.Controls.Led ld, Color c);
+        private delegate void EnableWebLEDDelegate (Braravia.Controls.Led ld, bool bEnable);
+        private delegate void TurnLedDelegate (Braravia.Controls.Led ld, Color c);
         private delegate void UpdateConnectionCountDelegate ();
         private delegate void UpdateServedCountDelegate ();
         private delegate void UpdateStreamCountDelegate ();

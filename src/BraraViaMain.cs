@@ -53,7 +53,7 @@ namespace BraraVia
         /// back as a fresh WDMCamera.
         /// </summary>
         private List<WDMCamera> ListOfPhysicalCams;
-        private BraraViaWebServer WebServer;
+        private NetSnapWebServer WebServer;
         private AnnouncerJob Announcer;
         private upnpSupport UpnpMapper;
         private RecordingsManager RecordManager;
@@ -595,9 +595,9 @@ namespace BraraVia
 
                 CameraSettings cs;
 
-                // Built from the control's UniqueID, FriendlyName and isBraraviaIPCam. The first
+                // Built from the control's UniqueID, FriendlyName and isNetsnapIPCam. The first
                 // argument is 0, and BuildCamControls turns a CamNumber of 0 into CameraNumber 1.
-                cs = new CameraSettings(0, ctrl.UniqueID, ctrl.FriendlyName, 320, 240, ctrl.isBraraviaIPCam);
+                cs = new CameraSettings(0, ctrl.UniqueID, ctrl.FriendlyName, 320, 240, ctrl.isNetsnapIPCam);
                
                 BraraViaConfig.CameraSettingsList.Add(cs);
 
@@ -815,7 +815,7 @@ namespace BraraVia
         {
             Logger.Append(true, Logger.LogType.MAIN, "Creating Webserver");
 
-            WebServer = new BraraViaWebServer();
+            WebServer = new NetSnapWebServer();
             this.WebServer.ServerOptions = GeneralOptions.Server;
             this.WebServer.CamList = this.camControlList;
 
@@ -1188,7 +1188,7 @@ namespace BraraVia
 
                     // IP cameras are put back as a new WDMCamera for the same device, so further
                     // settings can match it again.
-                    if (cam.isBraraviaIPCam)
+                    if (cam.isNetsnapIPCam)
                         ListOfCams.Add(new WDMCamera(cam.CamDevice));
 
                     return wcc;
@@ -2090,13 +2090,13 @@ namespace BraraVia
 
             if (MultiViewPanel.SelectedCamera.CameraControl.Recording)
             {
-                this.toolStripButtonRecorder.Image = global::BraraVia.Properties.Resources.BraraViaRecorderOn;
+                this.toolStripButtonRecorder.Image = global::BraraVia.Properties.Resources.NetSnapRecorderOn;
                 this.toolStripButtonRecorder.Text = "Stop Recording";
                 this.toolStripMenuItemStartStopRecorder.Text = "Stop Recorder";
             }
             else
             {
-                this.toolStripButtonRecorder.Image = global::BraraVia.Properties.Resources.BraraviaRecorderOff;
+                this.toolStripButtonRecorder.Image = global::BraraVia.Properties.Resources.NetsnapRecorderOff;
                 this.toolStripButtonRecorder.Text = "Start Recording";
                 this.toolStripMenuItemStartStopRecorder.Text = "Start Recorder";
             }

@@ -72,6 +72,7 @@ namespace BraraVia
                 XmlSerializer mySerializer = new XmlSerializer(this.GetType());
                 StreamWriter myStreamWriter = new StreamWriter(_MyFileName);
                 mySerializer.Serialize(myStreamWriter, this);
+                myStreamWriter.Close();
 
                 DirectoryInfo di = new DirectoryInfo(_MyFileName); // dont need any compiler assumptions
                 DirectorySecurity ds = di.GetAccessControl();
@@ -81,8 +82,10 @@ namespace BraraVia
                 // FileSystemAccessRule
                 ds.AddAccessRule(new FileSystemAccessRule(securityIdentifier, FileSystemRights.FullControl, AccessControlType.Allow));
                 di.SetAccessControl(ds);
-
-                myStreamWriter.Close();
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // no file ACLs on this platform: the file is written
             }
             catch
             {

@@ -58,13 +58,13 @@ namespace BraraVia
             DrawBitMapOnOurControlSurface ();
         }
         /// <summary>
-        /// Returns the same shared bitmap on every call, with time 0. Callers must not dispose or
-        /// change it, or later captures return the changed image.
+        /// Returns a copy of the blue bitmap on every call, with time 0; the caller owns and
+        /// disposes it.
         /// </summary>
         public override Bitmap CaptureImage(out double ImageTime)
         {
             ImageTime = 0;
-            return _tBitMap;
+            return new Bitmap(_tBitMap);
         }
 
     }

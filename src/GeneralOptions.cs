@@ -157,6 +157,7 @@ namespace BraraVia
                  XmlSerializer mySerializer = new XmlSerializer(this.GetType());
                  StreamWriter myStreamWriter = new StreamWriter(_MyFileName);
                  mySerializer.Serialize(myStreamWriter, this);
+                 myStreamWriter.Close();
 
                  DirectoryInfo di = new DirectoryInfo(_MyFileName); 
                  DirectorySecurity ds = di.GetAccessControl();
@@ -164,8 +165,10 @@ namespace BraraVia
                  SecurityIdentifier securityIdentifier = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
                  ds.AddAccessRule(new FileSystemAccessRule(securityIdentifier, FileSystemRights.FullControl, AccessControlType.Allow));
                  di.SetAccessControl(ds );
-
-                 myStreamWriter.Close();
+             }
+             catch (PlatformNotSupportedException)
+             {
+                 // no file ACLs on this platform: the file is written
              }
              catch
              {

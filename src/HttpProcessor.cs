@@ -4,7 +4,6 @@ namespace BraraVia {
     using System.Collections.Generic;
 
     using BraraVia.WebServices;
-    using NetSnap.HttpHandlers;
 
     public class HttpProcessor {
         public TcpClient client;              // newly connected client from an incoming TCP connection

@@ -12,7 +12,6 @@ using BraraVia.WebServices;
 using System.Net.WebSockets;
 
 
-using DSNetSnap;
 
 namespace BraraVia
 {

@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using BraraVia.WebServices;
 
 using System.Collections.Generic;
-using DSNetSnap;
 
 namespace BraraVia
 {

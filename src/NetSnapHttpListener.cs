@@ -3,7 +3,6 @@ namespace BraraVia {
     using System.Net;
     using System.Net.Sockets;
     using System.Collections.Generic;
-    using NetSnap.HttpHandlers;
 
     class NetSnapHttpListener {
         public NetSnapHttpListener(List<WDMCamControlBase> CamList, ServerOptionsRecord cr, ListenerConfiguration lc) {

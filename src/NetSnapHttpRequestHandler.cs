@@ -772,9 +772,9 @@ namespace BraraVia
         private bool SendXmlStatusPage()
         {
             XmlStatusObject status = new XmlStatusObject();
-            status.Version = NetSnapMain.sVersion;
+            status.Version = BraraViaMain.sVersion;
             // The ID is padded to six digits, for example 42 becomes "000042".
-            status.ID = NetSnapMain.LicenseNumber.Id.ToString("D6");
+            status.ID = BraraViaMain.LicenseNumber.Id.ToString("D6");
             status.ActiveCamera = options.camera.ToString();
 
 
@@ -824,10 +824,10 @@ namespace BraraVia
             _response.ContentType = "text/plain";
             _response.KeepAlive = false;
             Send("NetSnap Status\r\n");
-            Send("NetSnap Version: " + NetSnapMain.sVersion);
+            Send("NetSnap Version: " + BraraViaMain.sVersion);
             Send(" - ");
-            Send(NetSnapMain.LicenseNumber.ToString() + "\r\n");
-            Send("ID Number: " + NetSnapMain.LicenseNumber.Id.ToString("D6") + "\r\n");
+            Send(BraraViaMain.LicenseNumber.ToString() + "\r\n");
+            Send("ID Number: " + BraraViaMain.LicenseNumber.Id.ToString("D6") + "\r\n");
             Send("Active Camera: " + options.camera.ToString() + "\r\n");
             Send("Available Cameras: ");
 

@@ -200,7 +200,7 @@ namespace BraraVia
 
             // Web sessions are ended after the listener stops, so no new sessions can start in
             // between.
-            NetSnapMain.WebSessions.StopAllSession();
+            BraraViaMain.WebSessions.StopAllSession();
 
             // Close all other connections
             _running = false;

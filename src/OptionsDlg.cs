@@ -123,7 +123,7 @@ namespace BraraVia
 
                 WDMCamControl camControl = WDMCamControl.BuildCamControl(cameraSelected, this);
                 // New cameras start at 320x240.
-                CameraSettings cameraSettings = new CameraSettings(GetNewCameraNumber(), camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isBraraviaIPCam);
+                CameraSettings cameraSettings = new CameraSettings(GetNewCameraNumber(), camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isNetsnapIPCam);
                 // IP cameras need their options entered first. Cancelling that dialog drops the
                 // new camera entirely.
                 if (cameraSettings.IsIPCamera == true)
@@ -152,9 +152,9 @@ namespace BraraVia
                 {
                     WDMCamControlBase camControl = WDMCamControl.BuildCamControl(cameraSelected, this);
                     int CamNumber = (int)lvCamList.SelectedItems[0].Tag;
-                    CameraSettings cameraSettings = new CameraSettings((UInt16)CamNumber, camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isBraraviaIPCam); ;
+                    CameraSettings cameraSettings = new CameraSettings((UInt16)CamNumber, camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isNetsnapIPCam); ;
                     // Cancelling the options dialog for an IP camera leaves the row unchanged.
-                    if (camControl.isBraraviaIPCam)
+                    if (camControl.isNetsnapIPCam)
                     {
                         cameraSettings = GetCameraOptions(cameraSettings);
                         if (cameraSettings == null)
@@ -307,7 +307,7 @@ namespace BraraVia
                 bAlreadyDefined = false;
                 // IP cameras are always offered, even if already assigned. Other devices are left
                 // out when any row already uses the same UniqueIdentifier.
-                if (vwc.isBraraviaIPCam) 
+                if (vwc.isNetsnapIPCam) 
                 {
                     ValidWDMCams.Add(vwc);
                 }

@@ -17,7 +17,7 @@ namespace BraraVia
             // cannot be changed once a window exists.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            SingleApplication.Run(new NetSnapMain());
+            SingleApplication.Run(new BraraViaMain());
         }
     }
 }

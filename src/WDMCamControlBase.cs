@@ -176,7 +176,7 @@ namespace BraraVia
                 bool b = _Recorder.recording;
                 // When Start returns 0 but the recorder is not recording, the failure is announced
                 // and logged, yet 0 is still returned.
-                ActionNotifier.Action(b ? ActionNotifier.ActionType.RecoderStarted : ActionNotifier.ActionType.RecorderStartFailed, this.CameraNumber);
+                ActionNotifier.Action(b ? ActionNotifier.ActionType.RecorderStarted : ActionNotifier.ActionType.RecorderStartFailed, this.CameraNumber);
                 if (!b)
                 {
                     Logger.Append(false, Logger.LogType.CAP, "Recording disabled on: " + CamConfigRecord.UsersDescription);

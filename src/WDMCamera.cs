@@ -398,7 +398,7 @@ namespace BraraVia
             finally
             {
               if (captureGraphBuilder != null)
-                 Marshal.ReleaseComObject(captureGraphBuilder);
+                 if (Marshal.IsComObject(captureGraphBuilder)) Marshal.ReleaseComObject(captureGraphBuilder);
             }
 
             return WDMErrorCode.NoError;  // no error
@@ -429,25 +429,25 @@ namespace BraraVia
                 // held through fields such as capFilter.
                 do
                 {
-                } while (Marshal.ReleaseComObject(filter) > 0);
+                } while (Marshal.IsComObject(filter) && Marshal.ReleaseComObject(filter) > 0);
             }
           
-            Marshal.FinalReleaseComObject(filterum);
+            if (Marshal.IsComObject(filterum)) Marshal.FinalReleaseComObject(filterum);
 
-            Marshal.FinalReleaseComObject(sampGrabber);
+            if (Marshal.IsComObject(sampGrabber)) Marshal.FinalReleaseComObject(sampGrabber);
             sampGrabber = null;
 
-            Marshal.FinalReleaseComObject(capFilter);
+            if (Marshal.IsComObject(capFilter)) Marshal.FinalReleaseComObject(capFilter);
             capFilter = null;
 
-            Marshal.FinalReleaseComObject(_mediaCtrl);
+            if (Marshal.IsComObject(_mediaCtrl)) Marshal.FinalReleaseComObject(_mediaCtrl);
             _mediaCtrl = null;              
           
-            Marshal.FinalReleaseComObject(_txtWriter);
+            if (Marshal.IsComObject(_txtWriter)) Marshal.FinalReleaseComObject(_txtWriter);
             _txtWriter = null;
             
             // must free last
-            Marshal.FinalReleaseComObject(_filterGraph);
+            if (Marshal.IsComObject(_filterGraph)) Marshal.FinalReleaseComObject(_filterGraph);
             _filterGraph = null;
             
             return WDMErrorCode.NoError;          
@@ -757,7 +757,7 @@ namespace BraraVia
                 _captureReady.Set();
             }
 
-            Marshal.ReleaseComObject(pSample);
+            if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
 
             return 0;
         }
@@ -825,7 +825,7 @@ namespace BraraVia
 
             if (_filterGraph != null)
             {
-                Marshal.ReleaseComObject(_filterGraph); 
+                if (Marshal.IsComObject(_filterGraph)) Marshal.ReleaseComObject(_filterGraph); 
                 _filterGraph = null;
             }
         }
@@ -861,7 +861,7 @@ namespace BraraVia
         {
             IBaseFilter cam = CreateFilter(FilterCategory.VideoInputDevice, _dsDevice.DevicePath);
             DisplayPropertyPage(cam);
-            Marshal.ReleaseComObject(cam);
+            if (Marshal.IsComObject(cam)) Marshal.ReleaseComObject(cam);
         }
 
         private void DisplayPropertyPage(IBaseFilter dev)
@@ -904,13 +904,13 @@ namespace BraraVia
 
             // Release COM objects
             Marshal.FreeCoTaskMem(caGUID.pElems);
-            Marshal.ReleaseComObject(pPropPages);
+            if (Marshal.IsComObject(pPropPages)) Marshal.ReleaseComObject(pPropPages);
 
             // QueryFilterInfo adds a reference to the graph, if the filter has one, which must be
             // released.
             if (filterInfo.pGraph != null)
             {
-                Marshal.ReleaseComObject(filterInfo.pGraph);
+                if (Marshal.IsComObject(filterInfo.pGraph)) Marshal.ReleaseComObject(filterInfo.pGraph);
             }
         }
 
@@ -930,7 +930,7 @@ namespace BraraVia
                 {
                    // cam is released here and the method returns early, so the class id is never
                    // read for filters without property pages.
-                   Marshal.ReleaseComObject(cam); 
+                   if (Marshal.IsComObject(cam)) Marshal.ReleaseComObject(cam); 
                    return false;
                 }
 
@@ -956,7 +956,7 @@ namespace BraraVia
             else
                 _isNetSnapIPCam = false;
 
-            Marshal.ReleaseComObject(cam); 
+            if (Marshal.IsComObject(cam)) Marshal.ReleaseComObject(cam); 
             return found;
         }
     }

@@ -156,8 +156,7 @@ namespace BraraVia
             {
 
                 Logger.Append(true, Logger.LogType.UPNP, "Starting...");
-                Type type = Marshal.GetTypeFromCLSID(new Guid("AE1E00AA-3FD5-403C-8A27-2BBDC30CD0E1"));
-                NatMgr = (UPnPNAT)Activator.CreateInstance(type);
+                NatMgr = new UPnPNAT();
                 
                 Logger.Append(true, Logger.LogType.UPNP, "Created nat mgr...");
                 // Short pause after creating the COM NAT manager before its collection is used.

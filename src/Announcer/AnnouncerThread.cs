@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 
 using BraraVia.Announcer.Models;
-using NetSnap.Lookup;
 
 
 namespace BraraVia.Announcer

@@ -9,7 +9,7 @@ namespace BraraVia.Recording
         private string _FileType;
         private RecordingFormat _id;
 
-        public EncoderDescriptor(string Name, string FileType, Recording.RecordingFormat id)
+        public EncoderDescriptor(string Name, string FileType, RecordingFormat id)
         {
             this._Name = Name;
             this._FileType = FileType;
@@ -48,7 +48,7 @@ namespace BraraVia.Recording
             }
         }
 
-        public Recording.RecordingFormat id
+        public RecordingFormat id
         {
             get
             {

@@ -158,10 +158,10 @@ namespace BraraVia.Recording
 
         private void DeleteOldRecordings(string fn)
         {
-            // Keep files last 5 days, Move the rest to ReceycleBin
+            // Keep files of the last DaysToLive days, Move the rest to ReceycleBin
             var tempFiles = from file in Directory.EnumerateFiles(fn)
-                            where (file.ToLower().Contains(".avi") || file.ToLower().Contains(".mpg")) &&
-                               ((DateTime.Now) - File.GetLastWriteTime(file) > TimeSpan.FromDays(5))
+                            where (file.ToLower().Contains(".mp4") || file.ToLower().Contains(".avi") || file.ToLower().Contains(".mpg")) &&
+                               ((DateTime.Now) - File.GetLastWriteTime(file) > TimeSpan.FromDays(_DaysToLive))
                             select file;
             foreach (string recordedFile in tempFiles)
             {

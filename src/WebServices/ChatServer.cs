@@ -79,7 +79,7 @@ namespace BraraVia.WebServices
         {
             string temp = interpretMessage(text);
 
-            NetSnapMain.WebSessions.SendChatMessage(temp);
+            BraraViaMain.WebSessions.SendChatMessage(temp);
             if (_StreamLimitExceeded)
             {
                 temp = "(Stream limit exceeded)";
@@ -105,7 +105,7 @@ namespace BraraVia.WebServices
 
         internal void onClose()
         {
-            NetSnapMain.WebSessions.SendChatMessage("(<b>"+stripHTML(this._ChatName ?? "")+"</b> left the chat.)" );
+            BraraViaMain.WebSessions.SendChatMessage("(<b>"+stripHTML(this._ChatName ?? "")+"</b> left the chat.)" );
         }
 
         void Quit()

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace BraraVia.WebServices
 {
      /// <summary>
-     /// Base for one viewer connection; every instance registers itself in NetSnapMain.WebSessions
+     /// Base for one viewer connection; every instance registers itself in BraraViaMain.WebSessions
      /// on construction and is removed only by QuitSession.
      /// </summary>
      public abstract class WebSession
@@ -23,7 +23,7 @@ namespace BraraVia.WebServices
             _SessionType = Type;
             // Local time, not UTC.
             _TimeStarted = System.DateTime.Now;
-            NetSnapMain.WebSessions.Add(this);
+            BraraViaMain.WebSessions.Add(this);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace BraraVia.WebServices
 
         public bool StreamLimitReached
         {
-            get { return NetSnapMain.WebSessions.StreamLimitReached; }
+            get { return BraraViaMain.WebSessions.StreamLimitReached; }
         } 
 
         public bool StopSessionRequested
@@ -65,12 +65,12 @@ namespace BraraVia.WebServices
 
         public void NotifyChange()
         {
-            NetSnapMain.WebSessions.NotifyTypeChange();
+            BraraViaMain.WebSessions.NotifyTypeChange();
         }
 
         public void QuitSession()
         {
-            NetSnapMain.WebSessions.Remove(this);
+            BraraViaMain.WebSessions.Remove(this);
         }
 
         /// <summary>
