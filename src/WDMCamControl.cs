@@ -592,9 +592,12 @@ namespace BraraVia
 				{
 					if (invoke == null)
 					{
-						// The delegate is built once and reused. It captures g and currentBitMap,
-						// which stay the same for the whole run of the thread.
+						// The delegate is built once and reused. It captures g and currentBitMap;
+						// the bitmap stays the same for the whole run of the thread.
 						invoke = delegate{
+							// A fresh Graphics each frame: Mono clips one to the sibling windows
+							// that covered the control when it was made.
+							g.Dispose(); g = CreateGraphics();
 							if (_maintainAspectRatio)
 							{ 
 								// The size is recalculated only after OnResize flags a change, and

@@ -474,7 +474,8 @@ namespace BraraVia
               Bitmap bb;
               lock (_CaptureLock)       
               {
-                  bb = new Bitmap(m_Frame);
+                  // A clone keeps 24bpp; libgdiplus leaves a 32bpp copy unflipped by RotateFlip.
+                  bb = (Bitmap)m_Frame.Clone();
                   // DIB rows arrive bottom-up; Rotate180FlipX amounts to a vertical flip, giving
                   // top-down order.
                   bb.RotateFlip(RotateFlipType.Rotate180FlipX);
