@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BraraVia.Recording;
+using Xunit;
+
+namespace BraraVia.Tests
+{
+    public class RecordingTests
+    {
+        /// <summary>ffprobe's "width,height,frames" of the file's video stream.</summary>
+        private static string Probe(string file)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("ffprobe",
+                "-v error -count_frames -select_streams v:0 -show_entries stream=width,height,nb_read_frames -of csv=p=0 \"" + file + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (Process p = Process.Start(psi))
+            {
+                string s = p.StandardOutput.ReadToEnd().Trim();
+                p.WaitForExit();
+                return s;
+            }
+        }
+
+        private static string[] Record(int seconds, int maxSecondsPerSegment)
+        {
+            string folder = Dirs.NewTemp();
+            CameraSettings cs = CameraTests.FrontDoor(1);
+            cs.MaxSecondsPerSegment = maxSecondsPerSegment;
+            WDMCamControl ctrl = Ui.Camera(1, cs, folder);
+            try
+            {
+                Assert.Equal(0, Ui.Run(() => ctrl.StartRecording()));
+                Assert.True(ctrl.Recording);
+                Thread.Sleep(seconds * 1000);
+                Assert.Equal(0, Ui.Run(() => ctrl.StopRecording()));
+                Assert.False(ctrl.Recording);
+            }
+            finally
+            {
+                Ui.Release(ctrl);
+            }
+            return Directory.GetFiles(Path.Combine(folder, "CAM2"), "CAM2-*.mp4");
+        }
+
+        [Fact]
+        public void RecordsOnePlayableMp4()
+        {
+            string[] files = Record(3, 600);
+            Assert.Single(files);
+            string[] probe = Probe(files[0]).Split(',');
+            Assert.Equal("320", probe[0]);
+            Assert.Equal("240", probe[1]);
+            Assert.True(int.Parse(probe[2]) > 1, "frames: " + probe[2]);
+        }
+
+        [Fact]
+        public void StartsANewFileEverySegment()
+        {
+            string[] files = Record(5, 2);
+            Assert.True(files.Length >= 2, files.Length + " files");
+            Assert.All(files, f => Assert.StartsWith("320,240,", Probe(f)));
+        }
+
+        private static string OldAndNew(string folder)
+        {
+            string cam = Path.Combine(folder, "CAM1");
+            Directory.CreateDirectory(cam);
+            string old = Path.Combine(cam, "CAM1-old.mp4");
+            File.WriteAllText(old, "x");
+            File.SetLastWriteTime(old, DateTime.Now.AddDays(-10));
+            File.WriteAllText(Path.Combine(cam, "CAM1-new.mp4"), "x");
+            return old;
+        }
+
+        [Fact]
+        public void DeletesRecordingsOlderThanTheDaysToKeep()
+        {
+            string folder = Dirs.NewTemp();
+            string old = OldAndNew(folder);
+            RecordingsManager rm = new RecordingsManager(folder, 3);
+            rm.Run();
+            try
+            {
+                for (int i = 0; i < 50 && File.Exists(old); i++)
+                    Thread.Sleep(100);
+                Assert.False(File.Exists(old));
+                Assert.True(File.Exists(Path.Combine(folder, "CAM1", "CAM1-new.mp4")));
+            }
+            finally
+            {
+                rm.Stop();
+            }
+        }
+
+        [Fact]
+        public void KeepsEverythingWithZeroDays()
+        {
+            string folder = Dirs.NewTemp();
+            string old = OldAndNew(folder);
+            RecordingsManager rm = new RecordingsManager(folder, 0);
+            rm.Run();
+            Thread.Sleep(2000);
+            rm.Stop();
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "CAM1")).Length);
+        }
+    }
+}
