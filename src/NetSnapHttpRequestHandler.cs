@@ -708,7 +708,9 @@ namespace BraraVia
                 // than a stalled stream.
                 if (image != null)
                 {
-                    image.Save(_response.OutputStream, jpgEncoder, myEncoderParameters);
+                    // A client that has gone ends the loop here too, as in Send.
+                    try { image.Save(_response.OutputStream, jpgEncoder, myEncoderParameters); }
+                    catch (Exception) { bContinueStreaming = false; }
                     image.Dispose();
                 }
 

@@ -201,6 +201,8 @@ namespace BraraVia.WebServices
                         {
                             image = Properties.Resources.TestPattern320;
                             WriteTextToImage(image, "Invalid Camera Number");
+                            SendImage(image, Encoder, encoderParameters, vs);
+                            image = null;
                             vs.QuitRequest = true;
                             vs.close();
                         }
