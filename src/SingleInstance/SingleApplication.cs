@@ -1,4 +1,4 @@
-using System.Threading;
+using System.IO;
 using System.Windows.Forms;
 
 namespace NetSnap.SingleInstance
@@ -8,21 +8,25 @@ namespace NetSnap.SingleInstance
     /// </summary>
     public static class SingleApplication
     {
-        private const string MutexName = "Local\\BraraVia.SingleInstance";
-
         /// <summary>
         /// Runs the form as Application.Run does; returns at once when another instance holds the
-        /// named mutex.
+        /// lock on the instance file in the temp folder (a lock every platform shares between
+        /// processes, where Mono keeps a named mutex to one process).
         /// </summary>
         public static void Run(Form mainForm)
         {
-            bool createdNew;
-            using (Mutex mutex = new Mutex(true, MutexName, out createdNew))
+            string lockName = Path.Combine(Path.GetTempPath(), "BraraVia.instance");
+            using (FileStream instance = new FileStream(lockName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
-                if (!createdNew)
+                try
+                {
+                    instance.Lock(0, 1);
+                }
+                catch (IOException)
+                {
                     return;
+                }
                 Application.Run(mainForm);
-                mutex.ReleaseMutex();
             }
         }
     }

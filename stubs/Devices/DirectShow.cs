@@ -343,6 +343,12 @@ namespace DsNetSnap
             return 0;
         }
 
+        /// <summary>
+        /// Held while text is drawn: libgdiplus's font code is not safe to run on several frame
+        /// threads at once.
+        /// </summary>
+        internal static readonly object TextLock = new object();
+
         /// <summary>Makes the next frame, 320x240 top-down.</summary>
         internal Bitmap NextFrame()
         {
@@ -357,8 +363,9 @@ namespace DsNetSnap
             g.Clear(Color.DarkSlateGray);
             int x = (int)(frame * 4 % 320);
             g.FillRectangle(Brushes.Orange, x, 0, 16, 240);
-            using (Font f = new Font(FontFamily.GenericSansSerif, 10))
-                g.DrawString(Name + " #" + frame, f, Brushes.White, 4, 110);
+            lock (TextLock)
+                using (Font f = new Font(FontFamily.GenericSansSerif, 10))
+                    g.DrawString(Name + " #" + frame, f, Brushes.White, 4, 110);
         }
     }
 
@@ -417,8 +424,9 @@ namespace DsNetSnap
             }
             int size = 20 + zoom;
             g.DrawRectangle(Pens.Yellow, 160 + pan * 140 / 100 - size / 2, 120 - tilt * 100 / 100 - size / 2, size, size);
-            using (Font f = new Font(FontFamily.GenericSansSerif, 10))
-                g.DrawString("Pan " + pan + " Tilt " + tilt + " Zoom " + zoom, f, Brushes.Yellow, 4, 130);
+            lock (TextLock)
+                using (Font f = new Font(FontFamily.GenericSansSerif, 10))
+                    g.DrawString("Pan " + pan + " Tilt " + tilt + " Zoom " + zoom, f, Brushes.Yellow, 4, 130);
         }
     }
 

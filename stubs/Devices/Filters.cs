@@ -57,6 +57,7 @@ namespace BraraVia.Video.NSTextOverlayFilter
         public void SetFontName(string fontName, int fontSize, int fontStyle)
         {
             lock (_lock)
+            lock (CaptureFilter.TextLock)
             {
                 _font.Dispose();
                 _font = new Font(fontName, fontSize, (FontStyle)fontStyle);
@@ -66,6 +67,7 @@ namespace BraraVia.Video.NSTextOverlayFilter
         internal override void Receive(Bitmap frame, double time)
         {
             lock (_lock)
+            lock (CaptureFilter.TextLock)
             {
                 using (Graphics g = Graphics.FromImage(frame))
                 using (Brush back = new SolidBrush(_background))
@@ -118,8 +120,9 @@ namespace DsNetSnap
                 }
             }
             g.Clear(Color.DimGray);
-            using (Font f = new Font(FontFamily.GenericSansSerif, 9))
-                g.DrawString("No picture from the network camera\n" + error, f, Brushes.White, new RectangleF(4, 100, 312, 100));
+            lock (TextLock)
+                using (Font f = new Font(FontFamily.GenericSansSerif, 9))
+                    g.DrawString("No picture from the network camera\n" + error, f, Brushes.White, new RectangleF(4, 100, 312, 100));
         }
     }
 
