@@ -19,6 +19,11 @@ namespace BraraVia.Tests
     {
         private static Form _host;
 
+        public static Form Host
+        {
+            get { return _host; }
+        }
+
         static Ui()
         {
             // the window thread must not touch this class's statics while this constructor runs
@@ -28,19 +33,7 @@ namespace BraraVia.Tests
             {
                 host.Load += delegate
                 {
-                    // the LEDs and counters the notifier drives, as the main window hands them on
-                    StatusStrip strip = new StatusStrip();
-                    ToolStripStatusLabel[] labels = { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() };
-                    strip.Items.AddRange(labels);
-                    host.Controls.Add(strip);
-                    ActionNotifier.WebLED = new Braravia.Controls.Led();
-                    ActionNotifier.AnnouncerLED = new Braravia.Controls.Led();
-                    ActionNotifier.RecorderLED = new Braravia.Controls.Led();
-                    ActionNotifier.StatusLine = strip;
-                    ActionNotifier.ConnectionCountBox = labels[0];
-                    ActionNotifier.StreamCountTextBox = labels[1];
-                    ActionNotifier.ServedCountTextBox = labels[2];
-                    ActionNotifier.Start();
+                    Notifier.HandTheLeds(host);
                     ready.Set();
                 };
                 Application.Run(host);
@@ -104,6 +97,31 @@ namespace BraraVia.Tests
         {
             Run(() => { ctrl.Stop(); ctrl.ReleaseCamera(); _host.Controls.Remove(ctrl); ctrl.Dispose(); });
         }
+    }
+
+    /// <summary>The notifier the camera, recorder, server and announcer report to.</summary>
+    public static class Notifier
+    {
+        /// <summary>
+        /// Gives the notifier LEDs and counters on the host and starts it, as the main window
+        /// does; again after a main window under test has stopped it.
+        /// </summary>
+        public static void HandTheLeds(Form host)
+        {
+            StatusStrip strip = new StatusStrip();
+            ToolStripStatusLabel[] labels = { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() };
+            strip.Items.AddRange(labels);
+            host.Controls.Add(strip);
+            ActionNotifier.WebLED = new Braravia.Controls.Led();
+            ActionNotifier.AnnouncerLED = new Braravia.Controls.Led();
+            ActionNotifier.RecorderLED = new Braravia.Controls.Led();
+            ActionNotifier.StatusLine = strip;
+            ActionNotifier.ConnectionCountBox = labels[0];
+            ActionNotifier.StreamCountTextBox = labels[1];
+            ActionNotifier.ServedCountTextBox = labels[2];
+            ActionNotifier.Start();
+        }
+
     }
 
     public static class Net

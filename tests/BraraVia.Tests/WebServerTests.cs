@@ -138,6 +138,7 @@ namespace BraraVia.Tests
         [Fact]
         public void PushStreamsJpegsUntilTheStreamLimit()
         {
+            NoStreamsLeft();
             Reply push = Request("/push", readFor: 1500);
             Assert.Contains("multipart/x-mixed-replace", push.Head);
             Assert.Contains("PritaNiaNetSnap", push.Head);
@@ -161,7 +162,7 @@ namespace BraraVia.Tests
         /// <summary>The server notices a closed stream at its next write.</summary>
         private static void NoStreamsLeft()
         {
-            for (int i = 0; i < 30 && BraraViaMain.WebSessions.ActiveStreamSessions > 0; i++)
+            for (int i = 0; i < 100 && BraraViaMain.WebSessions.ActiveStreamSessions > 0; i++)
                 Thread.Sleep(100);
             Assert.Equal(0, BraraViaMain.WebSessions.ActiveStreamSessions);
         }
@@ -260,6 +261,7 @@ namespace BraraVia.Tests
         [Fact]
         public void ChatReachesEveryoneWithHtmlStripped()
         {
+            NoStreamsLeft();
             ClientWebSocket ann = Socket("/chat"), bob = Socket("/chat");
             SendText(ann, "joined:Ann");
             Assert.Contains("Ann", ReceiveText(ann));
