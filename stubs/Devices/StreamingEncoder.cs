@@ -13,6 +13,10 @@ namespace NsEncoder
         private const int Width = 320, Height = 240;
         private Process _ffmpeg;
         private Stream _input;
+        // Frames can come from several timer callbacks at once, and (under Mono, whose
+        // Timer.Dispose(WaitHandle) does not wait for them) after Finish: one frame at a time,
+        // and none once the stream has ended.
+        private readonly object _sync = new object();
 
         /// <summary>Starts writing an MP4 to fileName; 0 when the output can't be opened.</summary>
         public int Init(string fileName)
@@ -42,6 +46,7 @@ namespace NsEncoder
         /// <summary>Passes one frame, scaled to 320x240 if it is not that size.</summary>
         public void EncodeFrame(Bitmap frame, ulong ticks)
         {
+            lock (_sync)
             using (Bitmap sized = new Bitmap(Width, Height, PixelFormat.Format24bppRgb))
             {
                 using (Graphics g = Graphics.FromImage(sized))
@@ -50,7 +55,7 @@ namespace NsEncoder
                 byte[] row = new byte[Width * 3];
                 try
                 {
-                    for (int y = 0; y < Height; y++)
+                    for (int y = 0; y < Height && _input != null; y++)
                     {
                         System.Runtime.InteropServices.Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
                         _input.Write(row, 0, row.Length);
@@ -66,7 +71,11 @@ namespace NsEncoder
         /// <summary>Ends the stream and waits until ffmpeg has written the file.</summary>
         public void Finish()
         {
-            _input.Close();
+            lock (_sync)
+            {
+                _input.Close();
+                _input = null;
+            }
             _ffmpeg.WaitForExit();
             _ffmpeg.Dispose();
         }
