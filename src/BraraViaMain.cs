@@ -1669,7 +1669,8 @@ namespace BraraVia
 
         /// <summary>
         /// Unchecks every grid item and then checks the clicked one, so exactly one is checked
-        /// afterwards. It also ticks Matrix View and re-lays out the form for the new panel size.
+        /// afterwards. It also ticks Matrix View, re-lays out the form for the new panel size and
+        /// shows the matrix.
         /// </summary>
         private void MatrixSelectionClick(object sender, EventArgs e)
         {
@@ -1705,6 +1706,7 @@ namespace BraraVia
             this.matrixViewToolStripMenuItem.Checked = true;
 
             this.SetOurFormLayout();
+            this.MultiViewPanel.LayOut = LayOutMode.MultiImage;
         }
 
         /// <summary>
