@@ -50,7 +50,7 @@ namespace Braravia.Controls
         }
 
         /// <summary>True while the lamp shows its colour.</summary>
-        public bool Lit
+        private bool Lit
         {
             get { return _on && (!_blink || _blinkPhase); }
         }

@@ -8,7 +8,6 @@ namespace BraraVia
     public class LicenseUpdateDlg : Form
     {
         private Label lbLicense;
-        private bool _isExpired;
 
         public LicenseUpdateDlg()
         {
@@ -18,17 +17,13 @@ namespace BraraVia
 
         public string LicenseString { get; set; }
 
-        public bool isExpired
-        {
-            get { return _isExpired; }
-            set { _isExpired = value; }
-        }
+        public bool isExpired { get; set; }
 
         protected override void OnLoad(System.EventArgs e)
         {
             base.OnLoad(e);
             lbLicense.Text = "License: " + LicenseString + "\r\n" +
-                (_isExpired ? "This license has expired. " : "") + "Get the current license from the lookup service?";
+                (isExpired ? "This license has expired. " : "") + "Get the current license from the lookup service?";
         }
     }
 }

@@ -43,14 +43,14 @@ namespace NATUPNPLib
                 InternalClient = bstrInternalClient, Enabled = bEnabled, Description = bstrDescription
             };
             lock (_mappings)
-                _mappings[bstrProtocol + ":" + lExternalPort] = m;
+                _mappings[Key(lExternalPort, bstrProtocol)] = m;
             return m;
         }
 
         public void Remove(int lExternalPort, string bstrProtocol)
         {
             lock (_mappings)
-                if (!_mappings.Remove(bstrProtocol + ":" + lExternalPort))
+                if (!_mappings.Remove(Key(lExternalPort, bstrProtocol)))
                     throw new ArgumentException("No such port mapping: " + bstrProtocol + " " + lExternalPort);
         }
 
@@ -60,8 +60,13 @@ namespace NATUPNPLib
             {
                 IStaticPortMapping m;
                 lock (_mappings)
-                    return _mappings.TryGetValue(bstrProtocol + ":" + lExternalPort, out m) ? m : null;
+                    return _mappings.TryGetValue(Key(lExternalPort, bstrProtocol), out m) ? m : null;
             }
+        }
+
+        private static string Key(int externalPort, string protocol)
+        {
+            return protocol + ":" + externalPort;
         }
 
         private class Mapping : IStaticPortMapping

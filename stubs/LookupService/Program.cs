@@ -33,7 +33,7 @@ namespace LookupService
         }
 
         /// <summary>The JSON answer to one request, or null for an unknown path.</summary>
-        public static string Respond(string method, string path, int version)
+        private static string Respond(string method, string path, int version)
         {
             string p = path.ToLowerInvariant();
             if (method == "GET" && p == "/api/apistate")

@@ -66,11 +66,16 @@ namespace BraraVia.Tests
             public Image Picture { get { return Image.FromStream(new MemoryStream(Body)); } }
         }
 
-        private static int IndexOf(byte[] data, int count, byte[] what, int from = 0)
+        private static int IndexOf(byte[] data, byte[] what)
         {
-            for (int i = from; i <= count - what.Length; i++)
-                if (data.Skip(i).Take(what.Length).SequenceEqual(what))
+            for (int i = 0; i <= data.Length - what.Length; i++)
+            {
+                int k = 0;
+                while (k < what.Length && data[i + k] == what[k])
+                    k++;
+                if (k == what.Length)
                     return i;
+            }
             return -1;
         }
 
@@ -97,7 +102,7 @@ namespace BraraVia.Tests
                 }
                 catch (IOException) { }
                 byte[] data = all.ToArray();
-                int split = IndexOf(data, data.Length, Encoding.ASCII.GetBytes("\r\n\r\n"));
+                int split = IndexOf(data, Encoding.ASCII.GetBytes("\r\n\r\n"));
                 Assert.True(split > 0, "no reply to " + path);
                 return new Reply { Head = Encoding.ASCII.GetString(data, 0, split), Body = data.Skip(split + 4).ToArray() };
             }
@@ -143,7 +148,7 @@ namespace BraraVia.Tests
             Assert.Contains("multipart/x-mixed-replace", push.Head);
             Assert.Contains("PritaNiaNetSnap", push.Head);
             Assert.True(Parts(push) >= 2, Parts(push) + " parts");
-            Assert.True(IndexOf(push.Body, push.Body.Length, new byte[] { 0xFF, 0xD8, 0xFF }) > 0, "no JPEG in the stream");
+            Assert.True(IndexOf(push.Body, new byte[] { 0xFF, 0xD8, 0xFF }) > 0, "no JPEG in the stream");
 
             Assert.True(Parts(Request("/push_always", readFor: 1500)) >= 2);
 
@@ -154,7 +159,7 @@ namespace BraraVia.Tests
                 Thread.Sleep(500);
                 Assert.Equal(2, BraraViaMain.WebSessions.ActiveStreamSessions);
                 Reply busy = Request("/push", readFor: 1500);
-                Assert.True(IndexOf(busy.Body, busy.Body.Length, Served("busy.jpg")) >= 0, "not busy.jpg");
+                Assert.True(IndexOf(busy.Body, Served("busy.jpg")) >= 0, "not busy.jpg");
             }
             NoStreamsLeft();
         }
