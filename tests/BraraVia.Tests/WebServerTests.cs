@@ -184,7 +184,7 @@ namespace BraraVia.Tests
         public void StatusPagesNameTheLicenceAndTheCameras()
         {
             string status = Request("/status?camera=1").Text;
-            Assert.Contains("0012-2002-004321", status);
+            Assert.Contains("NetSnap Version: 2.0.0.9 - 0012-2002-004321\r\n", status);
             Assert.Contains("ID Number: 004321", status);
             Assert.Contains("Available Cameras: 0, 1", status);
             Assert.Contains("RCM enabled: TRUE", status);
@@ -192,7 +192,7 @@ namespace BraraVia.Tests
 
             Reply x = Request("/xstatus");
             Assert.Contains("text/xml", x.Head);
-            Assert.Contains(BraraViaMain.sVersion, x.Text);
+            Assert.Equal("2.0.0.9", Xml(x.Text, "Version"));
         }
 
         private static string Xml(string text, string tag)
