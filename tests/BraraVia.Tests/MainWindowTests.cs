@@ -70,6 +70,15 @@ namespace BraraVia.Tests
         }
 
         [Fact]
+        public void HelpFileShipsBesideTheProgramWithTheOptionsTopic()
+        {
+            string chm = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "help", "BraraVia.chm");
+            string content = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(chm));
+            Assert.StartsWith("ITSF", content);
+            Assert.Contains("/OptionDialogs.htm", content);
+        }
+
+        [Fact]
         public void PortForwardingMapsThePortWhenTheRouteIsKnown()
         {
             Ui.Run(() => { }); // the notifier the helper reports to
