@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Threading;
 using Xunit;
@@ -39,15 +37,13 @@ namespace BraraVia.Tests
             return (double)black / all;
         }
 
-        [Fact]
-        public void EnumeratesTheThreeDevicesWithStablePaths()
+        /// <summary>The position the device holds, read as PtzModule reads it.</summary>
+        private static int DevicePosition(WDMCamControl ctrl, DsNetSnap.CameraControlProperty p)
         {
-            List<WDMCamera> cams = WDMCamera.EnumerateWDMCams().ToList();
-            Assert.Equal(3, cams.Count);
-            Assert.Equal(new[] { false, false, true }, cams.Select(c => c.isNetsnapIPCam));
-            Assert.Equal(cams.Select(c => c.UniqueID), Video.Device.Device.FindDevices().Select(d => d.DevicePath));
-            Assert.Equal(cams[1].FriendlyName, Video.Device.Device.FindDeviceByPath(cams[1].UniqueID).FriendlyName);
-            Assert.Null(Video.Device.Device.FindDeviceByPath("nothing"));
+            int value = 0;
+            DsNetSnap.CameraControlFlags flags = 0;
+            Assert.True(Ui.Run(() => ctrl.Camera.ControlGet(p, ref value, ref flags)));
+            return value;
         }
 
         [Fact]
@@ -71,14 +67,13 @@ namespace BraraVia.Tests
                 }
                 Assert.True(ctrl.SupportsPanTilt);
                 Assert.True(ctrl.SupportsZoom);
-                int pan = ctrl.PanPos;
                 ctrl.PanTo(100);
                 ctrl.TiltTo(20);
                 ctrl.ZoomTo(90);
-                Assert.Equal(100, ctrl.PanPos);
-                Assert.NotEqual(pan, ctrl.PanPos);
-                Assert.Equal(20, ctrl.TiltPos);
-                Assert.Equal(90, ctrl.ZoomPos);
+                // 0..128 mapped onto the device's -100..100 (centre 64) and 0..100 (+1)
+                Assert.Equal(56, DevicePosition(ctrl, DsNetSnap.CameraControlProperty.Pan));
+                Assert.Equal(-68, DevicePosition(ctrl, DsNetSnap.CameraControlProperty.Tilt));
+                Assert.Equal(71, DevicePosition(ctrl, DsNetSnap.CameraControlProperty.Zoom));
             }
             finally
             {

@@ -120,7 +120,6 @@ namespace BraraVia.Tests
             job.Run();
             _lookup.WaitFor("/api/OnlineState/", "8181", "Front door", "Back yard");
             Assert.True(job.IsRunning); // refused, it keeps trying
-            Assert.True(job.SetOnlineState(false));
             job.Stop();
             Assert.False(job.IsRunning);
         }

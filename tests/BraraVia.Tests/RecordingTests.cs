@@ -49,22 +49,16 @@ namespace BraraVia.Tests
         }
 
         [Fact]
-        public void RecordsOnePlayableMp4()
-        {
-            string[] files = Record(3, 600);
-            Assert.Single(files);
-            string[] probe = Probe(files[0]).Split(',');
-            Assert.Equal("320", probe[0]);
-            Assert.Equal("240", probe[1]);
-            Assert.True(int.Parse(probe[2]) > 1, "frames: " + probe[2]);
-        }
-
-        [Fact]
         public void StartsANewFileEverySegment()
         {
             string[] files = Record(5, 2);
             Assert.True(files.Length >= 2, files.Length + " files");
-            Assert.All(files, f => Assert.StartsWith("320,240,", Probe(f)));
+            Assert.All(files, f =>
+            {
+                string[] probe = Probe(f).Split(',');
+                Assert.Equal("320,240", probe[0] + "," + probe[1]);
+                Assert.True(int.Parse(probe[2]) > 1, "frames: " + probe[2]);
+            });
         }
 
         private static string OldAndNew(string folder)
