@@ -129,8 +129,8 @@ namespace BraraVia {
                     HandleTCPAction (ae.Atype);
                     break;
                 case ActionNotifier.ActionType.StreamCountChanged:
-                    HandleStreamAction (ae.Atype);
                     StreamCount = ae.Asource;
+                    HandleStreamAction (ae.Atype);
                     break;
                 case ActionNotifier.ActionType.ImageServed:
                     HandleImageServed (ae.Atype);

@@ -68,7 +68,8 @@ namespace BraraVia
         private List<System.Windows.Forms.RadioButton> CamRadioButtonList;
 
         /// <summary>
-        /// CheckForLaterVersion tests this flag before it shows the newer-version notice.
+        /// CheckForLaterVersion tests this flag before it shows the newer-version notice, and sets
+        /// it once the notice is shown.
         /// </summary>
         private bool bShowedUpdateAvailableBox = false;
         /// <summary>
@@ -699,11 +700,8 @@ namespace BraraVia
             try
             {
 
-                StreamReader sr = new StreamReader(OptionsFileName);
-
-                grec = (GeneralOptionsRecord)(schema.Deserialize(sr));
-
-                sr.Close();
+                using (StreamReader sr = new StreamReader(OptionsFileName))
+                    grec = (GeneralOptionsRecord)(schema.Deserialize(sr));
 
             }
             catch
@@ -736,11 +734,8 @@ namespace BraraVia
             {
                 XmlSerializer schema = new XmlSerializer(GeneralOptions.GetType());
 
-                StreamWriter sw = new StreamWriter(this.OptionsFileName);
-
-                schema.Serialize(sw, GeneralOptions);
-
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(this.OptionsFileName))
+                    schema.Serialize(sw, GeneralOptions);
 
             }
             catch
@@ -854,6 +849,7 @@ namespace BraraVia
                         TimedMessageBox.Show("Version: " + Utilities.VersionNumberToString( ApiState.BraraViaVersion ) + " of BraraVia is available",
                                     "Notice",
                                     10);
+                        bShowedUpdateAvailableBox = true;
                     }
                 }
             }
@@ -863,9 +859,9 @@ namespace BraraVia
         /// The order matters. The licence check may replace the licence. An empty panel aborts
         /// before anything starts. The port mapper starts before the server, and options are copied
         /// onto the server before each Run. Run is retried for as long as the HTTP permissions
-        /// dialog is accepted, and cancelling leaves the loop. Afterwards bWebServerRunning is true
-        /// whatever Run returned, and IsOnline decides between starting the announcer and stopping
-        /// the server.
+        /// dialog is accepted, and cancelling leaves the loop. Afterwards IsOnline decides between
+        /// starting the announcer and StopWebServer, which sets bWebServerRunning false again and
+        /// refreshes the menus.
         /// </summary>
         private void StartWebServer()
         {
@@ -883,6 +879,7 @@ namespace BraraVia
                                 "No Cameras",
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
+                SetWebServerStartStopButtonState();
                 return;
             }
 
@@ -915,7 +912,7 @@ namespace BraraVia
             }
             else
             {
-                WebServer.Stop();
+                this.StopWebServer();
             }
         }
 
@@ -2437,8 +2434,8 @@ namespace BraraVia
             // 
             // eventListToolStripMenuItem
             // 
-            this.eventListToolStripMenuItem.Checked = global::BraraVia.Properties.Settings.Default.ShowEventList;
             this.eventListToolStripMenuItem.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.eventListToolStripMenuItem.Checked = global::BraraVia.Properties.Settings.Default.ShowEventList;
             this.eventListToolStripMenuItem.Name = "eventListToolStripMenuItem";
             this.eventListToolStripMenuItem.Size = new System.Drawing.Size(160, 22);
             this.eventListToolStripMenuItem.Text = "Event List";

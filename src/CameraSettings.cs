@@ -43,11 +43,13 @@ namespace BraraVia
             _CaptionTextBackground = Color.Black;
             // Only name, style, size and unit are kept, so the record can be serialised where Font
             // cannot.
-            Font mFont = new Font(FontFamily.GenericMonospace, 12, FontStyle.Regular, GraphicsUnit.Point);
-            _CapFontRec.FamilyName = mFont.Name;
-            _CapFontRec.Style = mFont.Style;
-            _CapFontRec.EmSize = mFont.Size;
-            _CapFontRec.Unit=mFont.Unit;
+            using (Font mFont = new Font(FontFamily.GenericMonospace, 12, FontStyle.Regular, GraphicsUnit.Point))
+            {
+                _CapFontRec.FamilyName = mFont.Name;
+                _CapFontRec.Style = mFont.Style;
+                _CapFontRec.EmSize = mFont.Size;
+                _CapFontRec.Unit = mFont.Unit;
+            }
             _CaptionText = "NetSnap";
             //Recording on off, 
             _enableRecording = false;
@@ -94,6 +96,7 @@ namespace BraraVia
             _enable_leadin = LoadFromCamSetting.Enable_Leadin;
             _leadin_hold = LoadFromCamSetting.LeadinHold;
             _enable_trailer = LoadFromCamSetting.EnableTrailer;
+            _enable_loop = LoadFromCamSetting.EnableTrailerLoop;
             _trailer_hold = LoadFromCamSetting.TrailerHold;
             _push_maximum = LoadFromCamSetting.PushMaximum;
             _CaptionTextColor = LoadFromCamSetting.CaptionTextColor;

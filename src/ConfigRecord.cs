@@ -48,9 +48,8 @@ namespace BraraVia
             XmlSerializer mySerializer = new XmlSerializer(mConfigRec.GetType());
             try
             {
-                System.IO.StreamReader myReader = new StreamReader(ConfigFileName);
-                mConfigRec = (ConfigRecord)mySerializer.Deserialize(myReader);
-                myReader.Close();
+                using (System.IO.StreamReader myReader = new StreamReader(ConfigFileName))
+                    mConfigRec = (ConfigRecord)mySerializer.Deserialize(myReader);
             }
             catch (Exception ex)
             {
@@ -70,15 +69,14 @@ namespace BraraVia
             try
             {
                 XmlSerializer mySerializer = new XmlSerializer(this.GetType());
-                StreamWriter myStreamWriter = new StreamWriter(_MyFileName);
-                mySerializer.Serialize(myStreamWriter, this);
-                myStreamWriter.Close();
+                using (StreamWriter myStreamWriter = new StreamWriter(_MyFileName))
+                    mySerializer.Serialize(myStreamWriter, this);
 
                 DirectoryInfo di = new DirectoryInfo(_MyFileName); // dont need any compiler assumptions
                 DirectorySecurity ds = di.GetAccessControl();
 
-                // Set the new access settings.
-                SecurityIdentifier securityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                // Set the new access settings: full control for the user who saves it, not for everyone.
+                SecurityIdentifier securityIdentifier = WindowsIdentity.GetCurrent().User;
                 // FileSystemAccessRule
                 ds.AddAccessRule(new FileSystemAccessRule(securityIdentifier, FileSystemRights.FullControl, AccessControlType.Allow));
                 di.SetAccessControl(ds);

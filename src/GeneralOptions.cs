@@ -88,9 +88,8 @@ namespace BraraVia
             XmlSerializer mySerializer = new XmlSerializer(myOptionsRec.GetType());
             try
             {
-                System.IO.StreamReader myReader = new StreamReader(OptionsFileName);
-                myOptionsRec = (GeneralOptionsRecord)mySerializer.Deserialize(myReader);
-                myReader.Close();
+                using (System.IO.StreamReader myReader = new StreamReader(OptionsFileName))
+                    myOptionsRec = (GeneralOptionsRecord)mySerializer.Deserialize(myReader);
             }
             catch 
             {
@@ -155,9 +154,8 @@ namespace BraraVia
              try
              {
                  XmlSerializer mySerializer = new XmlSerializer(this.GetType());
-                 StreamWriter myStreamWriter = new StreamWriter(_MyFileName);
-                 mySerializer.Serialize(myStreamWriter, this);
-                 myStreamWriter.Close();
+                 using (StreamWriter myStreamWriter = new StreamWriter(_MyFileName))
+                     mySerializer.Serialize(myStreamWriter, this);
 
                  DirectoryInfo di = new DirectoryInfo(_MyFileName); 
                  DirectorySecurity ds = di.GetAccessControl();

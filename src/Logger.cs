@@ -58,8 +58,7 @@ namespace BraraVia
             set
             {
                 _LogDebugMessages = value;
-                // Passes the flag on to a running worker; a worker created later starts with debug
-                // display off, as Start does not copy the flag.
+                // Passes the flag on to a running worker; Start hands it to a worker created later.
                 if (lt != null)
                 {
                     lt.ShowDebugMessages = value;
@@ -71,6 +70,7 @@ namespace BraraVia
         {
             lt = new LoggingWorker();
             lt.OutBoxControl = _LoggerBox;
+            lt.ShowDebugMessages = _LogDebugMessages;
 
             LoggingThread = new Thread(new ThreadStart(lt.Run));
             LoggingThread.Name = "Logger Worker";
@@ -202,8 +202,8 @@ namespace BraraVia
             string DisplayText;
             LogMessageRecord msg;
 
-            // Messages still queued when shutdown is asked for are never written.
-            while (!_ShutDown)
+            // Messages still queued when shutdown is asked for are written before the worker ends.
+            while (!_ShutDown || MessageQueue.Count > 0)
             {
                 // Only one message is handled per pass, and the file and ListBox writes happen
                 // while the lock is held, so callers of AddMessage wait during disk I/O.

@@ -46,15 +46,13 @@ namespace BraraVia
        }
 
        /// <summary>
-       /// True from Run until the object is discarded; wst is never cleared, so this stays true
-       /// even after Stop.
+       /// True from a successful Run until Stop.
        /// </summary>
        public bool IsOnline
        {
           get
           {
-             if (wst != null) return true;
-             else return false;
+             return _IsOnline;
           }
        }
 

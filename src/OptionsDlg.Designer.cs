@@ -235,7 +235,7 @@ namespace BraraVia
             this.tbCameras.Controls.Add(this.bSource);
             this.tbCameras.Controls.Add(this.groupBox1);
             this.helpProvider1.SetHelpNavigator(this.tbCameras, System.Windows.Forms.HelpNavigator.Topic);
-            this.helpProvider1.SetHelpString(this.tbCameras, "Camera_Options.htm");
+            this.helpProvider1.SetHelpKeyword(this.tbCameras, "Camera_Options.htm");
             this.tbCameras.Location = new System.Drawing.Point(4, 22);
             this.tbCameras.Name = "tbCameras";
             this.tbCameras.Padding = new System.Windows.Forms.Padding(3);

@@ -103,11 +103,13 @@ namespace BraraVia
         private CameraSettings GetCameraOptions(CameraSettings camSettings)
         {
             CameraSettings newSettings;
-            CamOptionsDlg camOptsDlg = new CamOptionsDlg(camSettings);
-            if (camOptsDlg.ShowDialog() == DialogResult.OK)
-                newSettings = camOptsDlg.EditedRecord;
-            else
-                newSettings = null;
+            using (CamOptionsDlg camOptsDlg = new CamOptionsDlg(camSettings))
+            {
+                if (camOptsDlg.ShowDialog() == DialogResult.OK)
+                    newSettings = camOptsDlg.EditedRecord;
+                else
+                    newSettings = null;
+            }
             return newSettings;
         }
 
@@ -262,9 +264,10 @@ namespace BraraVia
                 return;
             CamListViewSubItem camList = (CamListViewSubItem)lvCamList.SelectedItems[0].SubItems[1];
             // The row stays in the list with empty settings, and the record deletes the camera by
-            // its number.
+            // its number. Remove, Clear and Properties are disabled for the emptied row.
             lvCamList.SelectedItems[0].SubItems[1] = new CamListViewSubItem(null);
             _EditedConfigRecord.DeleteCamera(camList.CamSetting.CamNumber);
+            bRemove.Enabled = bClear.Enabled = bCamOptions.Enabled = false;
             ControlValueChanged(this, null);
         }
 
@@ -558,7 +561,10 @@ namespace BraraVia
         {
             // The preview starts from the test pattern on every call. If no font is loaded yet,
             // only the pattern is shown.
+            Image oldPreview = this.pbFontPreview.Image;
             this.pbFontPreview.Image = Resources.TestPattern320;
+            if (oldPreview != null)
+                oldPreview.Dispose();
             if (currentFont == null)
                 return;
             Graphics g = Graphics.FromImage(this.pbFontPreview.Image);
@@ -578,7 +584,8 @@ namespace BraraVia
 
             szBack = g.MeasureString(pname, fontToUse, ptText, StringFormat.GenericDefault);
             rectBack = new RectangleF(ptText, szBack);
-            g.FillRectangle(new SolidBrush(this.bBackgroundColor.BackColor), rectBack);
+            using (SolidBrush bgBrush = new SolidBrush(this.bBackgroundColor.BackColor))
+                g.FillRectangle(bgBrush, rectBack);
             g.DrawString(pname, fontToUse, tbBrush, ptText);
             g.Dispose();
             tbBrush.Dispose();

@@ -17,12 +17,12 @@ namespace BraraVia
 		{
 			string [] SubTokens = sVerNumber.Split('.');
 			int nSubTokens = SubTokens.Length;
-			//we expect no more than 4 ints separated by .
+			//we expect no more than 4 ints separated by .; missing parts count as 0
 			int Increment = 1000;
 			int retVal = 0;
 			if(nSubTokens > 4 )
 				return 0;
-			for(int i = 0; i < 4; i++)
+			for(int i = 0; i < nSubTokens; i++)
 			{
 				int val = int.Parse(SubTokens[i])*Increment;
 				retVal+= val;

@@ -76,6 +76,7 @@ namespace BraraVia
 
             if (!bIpDetermined)
             {
+                tcpc.Close();
                 return null;
             }
             else
@@ -114,8 +115,8 @@ namespace BraraVia
 
         /// <summary>
         /// Maps the external port to the same internal port on this machine. A null mapping
-        /// collection means no UPnP router answered; that is logged, but the method still returns
-        /// true.
+        /// collection means no UPnP router answered; that is logged and the method returns false,
+        /// as it does, with the reason logged, when the router refuses the mapping.
         /// </summary>
         private bool ForwardPort(int port)
         {
@@ -131,10 +132,12 @@ namespace BraraVia
                 else
                 {
                     Logger.Append(false, Logger.LogType.UPNP, "Could not find UPNP enabled router.");
+                    return false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.Append(false, Logger.LogType.UPNP, "Could not forward port " + port + ": " + ex.Message);
                 return false;
             }
             

@@ -243,6 +243,7 @@ namespace BraraVia.Announcer
             }
 
             CurrentStateResponse res = client.setCurrentState(Status, _SessionKey);
+            _ErrorMsg = null;
 
             if (res.Succeeded == false)
             {

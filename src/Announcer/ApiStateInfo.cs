@@ -70,19 +70,18 @@ namespace BraraVia.Announcer
 
                 Console.WriteLine("Getting API State Task started");
 
-                HttpClient client = new HttpClient();
+                using (HttpClient client = new HttpClient())
+                {
+                    client.BaseAddress = new Uri(url);
+                    // Add an Accept header for JSON format.
+                    client.DefaultRequestHeaders.Accept.Add(
+                    new MediaTypeWithQualityHeaderValue("application/json"));
+                    client.DefaultRequestHeaders.Add("user-agent", "BraraVia 2.0");
 
-
-                client.BaseAddress = new Uri(url);
-                // Add an Accept header for JSON format.
-                client.DefaultRequestHeaders.Accept.Add(
-                new MediaTypeWithQualityHeaderValue("application/json"));
-                client.DefaultRequestHeaders.Add("user-agent", "BraraVia 2.0");
-
-                string req = "api/ApiState";
-                HttpResponseMessage response = client.GetAsync(req).Result;
-
-                _ApiState = response.Content.ReadAsAsync<ApiState>().Result;
+                    string req = "api/ApiState";
+                    using (HttpResponseMessage response = client.GetAsync(req).Result)
+                        _ApiState = response.Content.ReadAsAsync<ApiState>().Result;
+                }
             }
             catch (Exception)
             {

@@ -69,6 +69,52 @@ namespace BraraVia.Tests
             Assert.True(main.IsDisposed);
         }
 
+        private static T Find<T>(Form f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void OptionsDialogEditsCaptionsAndRemovesCameras()
+        {
+            string folder = Dirs.NewTemp();
+            string cfgFile = Path.Combine(folder, "BraraVia.cfg"), optFile = Path.Combine(folder, "BraraVia.opt");
+            ConfigRecord cfg = new ConfigRecord { MaxCams = 4 };
+            cfg.SetFilename(cfgFile);
+            cfg.CameraSettingsList.Add(CameraTests.FrontDoor(0));
+            cfg.CameraSettingsList.Add(new CameraSettings(1, "y", "yard", 320, 240, false) { CaptionText = "Back yard", EnableTrailerLoop = true });
+            Assert.True(cfg.Save());
+            Assert.True(GeneralOptionsRecord.DefaultOptions(optFile).Save());
+
+            // camera options edit a copy that keeps every setting
+            using (CamOptionsDlg camDlg = new CamOptionsDlg(cfg.CameraSettingsList[1]))
+                Assert.True(camDlg.EditedRecord.EnableTrailerLoop);
+
+            Ui.Run(() =>
+            {
+                using (OptionsDlg dlg = new OptionsDlg(cfgFile, optFile))
+                {
+                    dlg.Show();
+                    // the caption page shows the first camera's caption at its first opening
+                    Find<TabControl>(dlg, "ntbOptionPages").SelectedTab = Find<TabPage>(dlg, "tbCaption");
+                    TextBox caption = Find<TextBox>(dlg, "tbCaptionText");
+                    Assert.Equal("Front door", caption.Text);
+                    caption.Text = "Porch";
+
+                    Find<TabControl>(dlg, "ntbOptionPages").SelectedTab = Find<TabPage>(dlg, "tbCameras");
+                    ListView list = Find<ListView>(dlg, "lvCamList");
+                    list.Items[1].Selected = true;
+                    Button remove = Find<Button>(dlg, "bRemove");
+                    remove.PerformClick();
+                    Assert.False(remove.Enabled);
+                    Assert.False(Find<Button>(dlg, "bClear").Enabled);
+                    Find<Button>(dlg, "bSave").PerformClick();
+                }
+            });
+            ConfigRecord back = ConfigRecord.LoadFromFile(cfgFile);
+            Assert.Equal(new[] { "Porch" }, back.CameraSettingsList.Select(c => c.CaptionText));
+        }
+
         [Fact]
         public void HelpFileShipsBesideTheProgramWithTheOptionsTopic()
         {

@@ -44,6 +44,22 @@ namespace BraraVia.Tests
         }
 
         [Fact]
+        public void FailedSaveLeavesTheFileFreeForTheNextSave()
+        {
+            string file = Path.Combine(Dirs.NewTemp(), "BraraVia.cfg");
+            ConfigRecord cfg = new ConfigRecord();
+            cfg.SetFilename(file);
+            CameraSettings cam = Cam(0, "door");
+            // what the options dialog stores from a date combo with nothing selected
+            cam.DateStampFormat = (CaptionDateStampFormat)(-1);
+            cfg.CameraSettingsList.Add(cam);
+            Assert.False(cfg.Save());
+            cam.DateStampFormat = CaptionDateStampFormat.NODATESTAMP;
+            Assert.True(cfg.Save());
+            Assert.Equal("door", ConfigRecord.LoadFromFile(file).GetCameraConfig(0).UsersDescription);
+        }
+
+        [Fact]
         public void MissingConfigLoadsAsNull()
         {
             Assert.Null(ConfigRecord.LoadFromFile(Path.Combine(Dirs.NewTemp(), "none.cfg")));
@@ -125,6 +141,7 @@ namespace BraraVia.Tests
             Assert.Equal("2.0.0.9", Utilities.VersionNumberToString(2009));
             Assert.Equal(2009, Utilities.VersionNumberToInt("2.0.0.9"));
             Assert.Equal(0, Utilities.VersionNumberToInt("1.2.3.4.5"));
+            Assert.Equal(2100, Utilities.VersionNumberToInt("2.1"));
         }
     }
 }
