@@ -37,8 +37,8 @@ namespace BraraVia
         /// </summary>
         private void DrawBitMapOnOurControlSurface ()
         {
-            var gr = CreateGraphics ();
-            gr.DrawImage (_tBitMap , 0 , 0 ,ClientSize.Width, ClientSize.Height);
+            using (var gr = CreateGraphics ())
+                gr.DrawImage (_tBitMap , 0 , 0 ,ClientSize.Width, ClientSize.Height);
         }
 
         /// <summary>

@@ -318,6 +318,8 @@ namespace BraraVia
 
             // Sorting relies on CameraItem comparing itself; the grid order follows this sort.
             CamViewPointList.Sort();
+            // In grid mode the new camera takes its cell.
+            this.RefreshLayout();
             return true;
         }
 
@@ -328,7 +330,9 @@ namespace BraraVia
             // handler added in Add.
             Ci.CameraControl.Click -= new EventHandler(vp_Click);
             Ci.CameraControl.DoubleClick -= new EventHandler(vp_DoubleClick);
-            SelectedCamera = null;
+            // The setter ignores null, so a removed selected camera is unselected here.
+            if (this._SelectedCameraControl == Ci)
+                this._SelectedCameraControl = null;
             CamViewPointList.Remove(Ci);
             this.Controls.Remove(Ci.CameraControl);
             _Count--;
@@ -342,7 +346,7 @@ namespace BraraVia
             WDMCamControlBase CamController = (WDMCamControlBase)sender;
             EventHandler<CamNIdentityEventArgs> handle = DoubleClickOnCamera;
             if (handle != null)
-                handle(this, new CamNIdentityEventArgs(this._SelectedCameraControl));
+                handle(this, new CamNIdentityEventArgs(CamController.CameraItemOwner));
         }
 
         void vp_Click(object sender, EventArgs e)

@@ -46,7 +46,7 @@ namespace BraraVia
 			get
 			{ return _maintainAspectRatio; }
 			set
-			{ _maintainAspectRatio = value; }
+			{ _maintainAspectRatio = value; _maintainAspectRatioInfo.Resized = true; }
 		}
 
 		private MaintainAspectRatioInfo _maintainAspectRatioInfo = new MaintainAspectRatioInfo();
@@ -228,12 +228,12 @@ namespace BraraVia
 
 		public override bool SupportsPanTilt
 		{
-			get { return _ptzController.SupportsPanTilt; }
+			get { if (_ptzController != null) return _ptzController.SupportsPanTilt; else return false; }
 		}
 
 		public override bool SupportsZoom
 		{
-			get { return _ptzController.SupportsZoom; }
+			get { if (_ptzController != null) return _ptzController.SupportsZoom; else return false; }
 		}
 
 		public override int ptzLockTTL
@@ -253,7 +253,7 @@ namespace BraraVia
 				// The lock lasts 120 seconds from ptzLockSession. For example, locked at 10:00:00
 				// and read at 10:00:45 gives 45 s elapsed and a result of 75. Once more than 120 s
 				// have passed, the session is cleared as a side effect of reading.
-				TimeSpan elapsed = DateTime.Now.TimeOfDay - _ptzTimeLocked;
+				TimeSpan elapsed = TimeSpan.FromTicks(DateTime.Now.Ticks) - _ptzTimeLocked;
 				if (elapsed.TotalSeconds > 120)
 				{
 					//timer is expired
@@ -291,7 +291,7 @@ namespace BraraVia
 			if (_ptzSessionID == 0)
 			{
 				_ptzSessionID = ptzNewSessionID;
-				_ptzTimeLocked = DateTime.Now.TimeOfDay;
+				_ptzTimeLocked = TimeSpan.FromTicks(DateTime.Now.Ticks);
 				return true;
 			}
 			return false;
@@ -393,7 +393,9 @@ namespace BraraVia
 			// its first check of _started.
 			_started = true;
 
-			//start the worker thread and events
+			//start the worker thread and events; the flag is set before the thread runs, so a Stop
+			//right after Start is not undone by it
+			_bRunTimerThread = true;
 			timerThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(TimerWorker));
 			timerThread.Name = "Update Thread - Cam: " + this.Camera.FriendlyName;
 			timerThread.Start();
@@ -607,7 +609,8 @@ namespace BraraVia
 								{
 									RecalculateDrawSize();
 									_maintainAspectRatioInfo.Resized = false;
-									g.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+									using (SolidBrush back = new SolidBrush(this.BackColor))
+										g.FillRectangle(back, this.ClientRectangle);
 								}
 
 
@@ -708,7 +711,6 @@ namespace BraraVia
 
 		private void TimerWorker(Object state)
 		{
-			_bRunTimerThread = true;
 			int iCount = 0;
 			Logger.Append(true, Logger.LogType.OTHER, "Timer Thread starting");
 			System.Windows.Forms.MethodInvoker invoke = null;

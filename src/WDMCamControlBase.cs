@@ -235,6 +235,9 @@ namespace BraraVia
             {
                 components.Dispose();
             }
+            // A recording still running when the control goes is stopped with it.
+            if (disposing)
+                StopRecording();
             base.Dispose(disposing);
         }
 

@@ -439,6 +439,7 @@ namespace BraraVia
 
             if (Marshal.IsComObject(capFilter)) Marshal.FinalReleaseComObject(capFilter);
             capFilter = null;
+            _icc = null;
 
             if (Marshal.IsComObject(_mediaCtrl)) Marshal.FinalReleaseComObject(_mediaCtrl);
             _mediaCtrl = null;              
@@ -629,6 +630,7 @@ namespace BraraVia
                 videoStreamConfig.GetStreamCaps(i, out media, streamConfig);
                 VideoInfoHeader v = new VideoInfoHeader();
                 Marshal.PtrToStructure(media.formatPtr, v);
+                DsUtils.FreeAMMediaType(media);
 
               // Check if this frame desc is what we want.. if it is .. its first priority
               if (v.BmiHeader.Height == 240 && v.BmiHeader.Width == 320 && media.subType == DsNetSnap.MediaSubType.RGB24)
@@ -662,6 +664,8 @@ namespace BraraVia
                   DsError.ThrowExceptionForHR(hr);
                   DsUtils.FreeAMMediaType(media);
             }
+            else
+                  Marshal.FreeCoTaskMem(streamConfig);
         }
 
         private void ConfigureSampleGrabber(ISampleGrabber sampGrabber)
@@ -941,6 +945,7 @@ namespace BraraVia
 
                 if (caGUID.cElems > 0)
                    found = true;
+                Marshal.FreeCoTaskMem(caGUID.pElems);
             }
             catch
             {

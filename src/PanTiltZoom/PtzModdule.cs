@@ -41,9 +41,11 @@ namespace BraraVia.PanTiltZoom
             // Support must be probed before the Set calls, because those return early while the
             // PTZItem ranges are still null.
             _bSupportsPTZ = TestPTZSupport();
-            // 64 is the centre of the generic scale, and zoom 0 is fully out.
+            // 64 is the centre of the generic scale, and zoom 0 is fully out. The stored zoom starts
+            // apart from 0, so SetZoom(0) reaches the camera.
             SetPan(64);
             SetTilt(64);
+            _CurrentZoom = -1;
             SetZoom(0);
         }
 
@@ -218,26 +220,34 @@ namespace BraraVia.PanTiltZoom
             Marshal.StructureToPtr(km, kmPtr, true);
             Marshal.StructureToPtr(k, kPtr, true);
 
-            IKsPropertySet propSet = _CamFilter as IKsPropertySet;
-            if (propSet == null)
+            try
             {
-                return false;
-            }
+                IKsPropertySet propSet = _CamFilter as IKsPropertySet;
+                if (propSet == null)
+                {
+                    return false;
+                }
 
-            // Asks for the version property; a non-zero HRESULT means the camera does not support
-            // this property set.
-            int hr = propSet.Get(LogitechDef.PROPSETID_LOGITECH_PUBLIC1, (int)LogitechDef.KSPROPERTY_LP1_PROPERTY.KSPROPERTY_LP1_VERSION,
-                 IntPtr.Zero, 0, kmPtr, Marshal.SizeOf(km), out iSupport);
-            if (hr != 0)
+                // Asks for the version property; a non-zero HRESULT means the camera does not support
+                // this property set.
+                int hr = propSet.Get(LogitechDef.PROPSETID_LOGITECH_PUBLIC1, (int)LogitechDef.KSPROPERTY_LP1_PROPERTY.KSPROPERTY_LP1_VERSION,
+                     IntPtr.Zero, 0, kmPtr, Marshal.SizeOf(km), out iSupport);
+                if (hr != 0)
+                {
+                    return false;
+                }
+
+                km = (KSPROPERTY_LP1_VERSION_S)Marshal.PtrToStructure(kmPtr, typeof(KSPROPERTY_LP1_VERSION_S));
+
+                bool bSupported = false;
+
+                return bSupported;
+            }
+            finally
             {
-                return false;
+                Marshal.FreeCoTaskMem(kmPtr);
+                Marshal.FreeCoTaskMem(kPtr);
             }
-
-            km = (KSPROPERTY_LP1_VERSION_S)Marshal.PtrToStructure(kmPtr, typeof(KSPROPERTY_LP1_VERSION_S));
-
-            bool bSupported = false;
-
-            return bSupported;
         }
 
         /// <summary>
@@ -386,7 +396,7 @@ namespace BraraVia.PanTiltZoom
 
             // Zoom is not centred: generic 0..128 maps from the bottom of the range.
             double ratio = (((double)controlZoom.MaxValue - (double)controlZoom.MinValue) / (double)128);
-            RawZoom((int)(iZoom * ratio) + 1 /*+1 to avoid 0*/);
+            RawZoom(controlZoom.MinValue + (int)(iZoom * ratio) + 1 /*+1 to avoid 0*/);
         }
 
         public void RawPan(int iPan)
@@ -578,9 +588,8 @@ namespace BraraVia.PanTiltZoom
 
             if (controlZoom != null)
             {
-                // SetZoom treats the value as generic 0..128, not raw, unlike the RawPan and
-                // RawTilt calls above.
-                SetZoom(controlZoom.DefaultValue);
+                // The default is a raw device value, so it is sent raw like pan and tilt above.
+                RawZoom(controlZoom.DefaultValue);
             }
 
         }
@@ -596,6 +605,10 @@ namespace BraraVia.PanTiltZoom
 
                 int iPan;
                 IAMCameraControl icc = _CamFilter as IAMCameraControl;
+                if (icc == null)
+                {
+                    return 0;
+                }
                 CameraControlFlags f = CameraControlFlags.Manual | CameraControlFlags.Relative;
 
                 // Reads pan straight from the filter, bypassing the UI-thread Invoke used

@@ -84,6 +84,12 @@ namespace BraraVia.Tests
         [Fact]
         public void SecondCameraHasNoPanTilt()
         {
+            // a control not yet initialised, as /status may find it, answers without a controller
+            WDMCamControl idle = Ui.Run(() => WDMCamControl.BuildCamControl(new System.Collections.Generic.List<WDMCamera>(WDMCamera.EnumerateWDMCams())[0], Ui.Host));
+            Assert.False(idle.SupportsPanTilt);
+            Assert.False(idle.SupportsZoom);
+            Ui.Run(() => idle.Dispose());
+
             WDMCamControl ctrl = Ui.Camera(1, FrontDoor(1));
             try
             {
@@ -149,6 +155,39 @@ namespace BraraVia.Tests
                 Ui.Release(ctrl);
                 server.Stop();
             }
+        }
+
+        [Fact]
+        public void MatrixPanelPlacesSelectsAndRemovesCameras()
+        {
+            Ui.Run(() =>
+            {
+                ViewPointPanel panel = new ViewPointPanel { Size = new Size(400, 300) };
+                Ui.Host.Controls.Add(panel);
+                panel.LayOut = LayOutMode.MultiImage;
+                DummyCamera a = new DummyCamera { CameraNumber = 1 }, b = new DummyCamera { CameraNumber = 2 };
+                CameraItem ia = new CameraItem(a), ib = new CameraItem(b);
+                panel.Add(ia);
+                panel.Add(ib);
+                // the camera added in the matrix takes the second 160x120 cell
+                Assert.Equal(new Size(160, 120), b.Size);
+                Assert.Equal(new Point(164, 2), b.Location);
+
+                // a double click names the camera clicked, not the one selected
+                Assert.Same(ib, panel.SelectedCamera);
+                CameraItem clicked = null;
+                panel.DoubleClickOnCamera += (s, e) => clicked = e.CamCtrl;
+                typeof(System.Windows.Forms.Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(a, new object[] { EventArgs.Empty });
+                Assert.Same(ia, clicked);
+
+                // the removed selected camera is no longer selected
+                Assert.Same(ib, panel.RemoveLast());
+                Assert.Null(panel.SelectedCamera);
+                Ui.Host.Controls.Remove(panel);
+                panel.Dispose();
+                b.Dispose();
+            });
         }
 
         [Fact]
