@@ -73,17 +73,27 @@ namespace BraraVia.Encoder
 
         private  void OnTimerWriteFrame(object stateInfo)
         {
-            //capture an image, rescale it as required, and pass it onto the encoder
-            double TimeOfImage;
-            Bitmap frame = GetCamImage(out TimeOfImage);
-            if (frame == null)
+            // A tick that comes while the previous frame is still being encoded is skipped.
+            if (!Monitor.TryEnter(_encoder))
                 return;
-            long currentTime = DateTime.Now.Ticks;
-            // The stamp is elapsed DateTime ticks since Run started, 100 ns units, e.g. 2 s gives
-            // 20,000,000; the camera's own time is not used.
-            this._encoder.EncodeFrame(frame, (ulong)(currentTime - this.StreamingStartTime));
-            frame.Dispose();
-            this.FrameCount++;
+            try
+            {
+                //capture an image, rescale it as required, and pass it onto the encoder
+                double TimeOfImage;
+                Bitmap frame = GetCamImage(out TimeOfImage);
+                if (frame == null)
+                    return;
+                long currentTime = DateTime.Now.Ticks;
+                // The stamp is elapsed DateTime ticks since Run started, 100 ns units, e.g. 2 s gives
+                // 20,000,000; the camera's own time is not used.
+                this._encoder.EncodeFrame(frame, (ulong)(currentTime - this.StreamingStartTime));
+                frame.Dispose();
+                this.FrameCount++;
+            }
+            finally
+            {
+                Monitor.Exit(_encoder);
+            }
         }
 
         private void OnTimerDisposed()

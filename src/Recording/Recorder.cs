@@ -95,6 +95,8 @@ namespace BraraVia.Recording
             _recording = true;
             // The rotator thread is started only after the encoder runs, so a failed start leaves
             // no thread behind.
+            // Set before the thread runs, so a Stop right after Start is not undone by it.
+            _bRunTimerThread = true;
             rotatorThread = new Thread(new ParameterizedThreadStart(TimerWorker));
             rotatorThread.Name = "Rotator - Cam: " + _cameraControl.FriendlyName;
             rotatorThread.Start();
@@ -182,7 +184,10 @@ namespace BraraVia.Recording
 
                 Logger.Append(true, Logger.LogType.CAP, "Rotate fname on :" + _cameraControl.FriendlyName);
 
-                BuildCaptureFileName();
+                // Without a new file name or a new encoder the active one keeps recording, and the
+                // rotation is tried again a second later.
+                if (!BuildCaptureFileName())
+                    return;
 
                 EncoderJob NewEncoder = new EncoderJob();
                 NewEncoder.Init(CurrentRecordingFileName, _cameraControl);
@@ -192,7 +197,8 @@ namespace BraraVia.Recording
                     EncoderJob2 = NewEncoder;
                     // The new job runs before the old one stops, so the two files overlap slightly
                     // instead of leaving a gap.
-                    EncoderJob2.Run();
+                    if (!EncoderJob2.Run())
+                        return;
                     ActiveEncoder.Stop();
                     ActiveEncoder = EncoderJob2;
                     EncoderJob1 = null;
@@ -200,7 +206,8 @@ namespace BraraVia.Recording
                 else
                 {
                     EncoderJob1 = NewEncoder;
-                    EncoderJob1.Run();
+                    if (!EncoderJob1.Run())
+                        return;
                     ActiveEncoder.Stop();
                     ActiveEncoder = EncoderJob1;
                     EncoderJob2 = null;
@@ -227,9 +234,6 @@ namespace BraraVia.Recording
 
         private void TimerWorker(Object state)
         {
-            // Set on the new thread, so a Stop that comes right after Start could be overwritten
-            // by this line.
-            _bRunTimerThread = true;
             int ticks = 0;
             Logger.Append(true, Logger.LogType.OTHER, "Timer Thread starting");
             while (_bRunTimerThread)

@@ -128,7 +128,15 @@ namespace BraraVia.Recording
                     // wait until we reach zero
                     if (--_SecondsToNextTest <= 0)
                     {
-                        PerformTests();
+                        // A missing or unreadable recordings folder fails this test only.
+                        try
+                        {
+                            PerformTests();
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Append(false, Logger.LogType.MON, "Monitor Test failed: " + ex.Message);
+                        }
                         _SecondsToNextTest = 60;
                     }
 

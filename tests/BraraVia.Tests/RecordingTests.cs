@@ -27,9 +27,11 @@ namespace BraraVia.Tests
             }
         }
 
-        private static string[] Record(int seconds, int maxSecondsPerSegment)
+        private static string[] Record(int seconds, int maxSecondsPerSegment, Action<string> beforeStart = null)
         {
             string folder = Dirs.NewTemp();
+            if (beforeStart != null)
+                beforeStart(Path.Combine(folder, "CAM2"));
             CameraSettings cs = CameraTests.FrontDoor(1);
             cs.MaxSecondsPerSegment = maxSecondsPerSegment;
             WDMCamControl ctrl = Ui.Camera(1, cs, folder);
@@ -61,13 +63,29 @@ namespace BraraVia.Tests
             });
         }
 
+        [Fact]
+        public void KeepsRecordingWhenTheNextSegmentCannotBeWritten()
+        {
+            // directories in the place of the next seconds' segment files
+            string[] files = Record(3, 1, cam =>
+            {
+                while (DateTime.Now.Millisecond > 300)
+                    Thread.Sleep(20);
+                DateTime now = DateTime.Now;
+                for (int i = 1; i < 10; i++)
+                    Directory.CreateDirectory(Path.Combine(cam, "CAM2" + now.AddSeconds(i).ToString("-yy-MM-dd-HH-mm-ss") + ".mp4"));
+            });
+            string first = files.Single(File.Exists);
+            Assert.True(int.Parse(Probe(first).Split(',')[2]) > 30, "frames: " + Probe(first));
+        }
+
         private static string OldAndNew(string folder)
         {
             string cam = Path.Combine(folder, "CAM1");
             Directory.CreateDirectory(cam);
             string old = Path.Combine(cam, "CAM1-old.mp4");
             File.WriteAllText(old, "x");
-            File.SetLastWriteTime(old, DateTime.Now.AddDays(-10));
+            File.SetLastWriteTime(old, DateTime.Now.AddDays(-4));
             File.WriteAllText(Path.Combine(cam, "CAM1-new.mp4"), "x");
             return old;
         }
@@ -90,6 +108,14 @@ namespace BraraVia.Tests
             {
                 rm.Stop();
             }
+
+            // a recordings folder that is not there yet fails the clean-up, not its thread
+            RecordingsManager missing = new RecordingsManager(Path.Combine(folder, "none"), 3);
+            missing.Run();
+            Thread.Sleep(1500);
+            Thread monitor = (Thread)typeof(RecordingsManager).GetField("workerThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(missing);
+            Assert.True(monitor.IsAlive);
+            missing.Stop();
         }
 
         [Fact]
