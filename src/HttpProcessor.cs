@@ -79,7 +79,7 @@ namespace BraraVia {
                         // Exceptions from page handling are swallowed so this thread still reaches
                         // the listener's bookkeeping and socket close.
                         keepGoing = handleWebRequest(false);  
-                     } catch (Exception) { } // exception already happened and reported -- we are just catching unhandled exceptions to keep the thread alive to respond
+                     } catch (Exception) { keepGoing = false; } // exception already happened and reported -- we are just catching unhandled exceptions to keep the thread alive to respond
                     //Housekeeping
                     Request = null;
                     Response = null;
@@ -148,10 +148,13 @@ namespace BraraVia {
             NetSnapHttpRequestHandler NRH = new NetSnapHttpRequestHandler(Request, Response, _CamList, _ListenerConfiguration);
             // The handler decides keep-alive; the response is closed after the session quits
             // either way.
-            bool keepgoing = NRH.ProcessRequest(as404);    
-            NRH.QuitSession();
-
-            Response.Close();
+            bool keepgoing = false;
+            try {
+                keepgoing = NRH.ProcessRequest(as404);
+            } finally {
+                NRH.QuitSession();
+                Response.Close();
+            }
             return keepgoing;
         }
 

@@ -190,7 +190,7 @@ namespace BraraVia
             m_HttpVersion = tokens[2].ToUpper();
 
             // verify that the url is well formed
-            Regex rx = new Regex(@"^[A-Za-z0-9&=/?._]+$");  // verify that the URL is made up of only valid chars
+            Regex rx = new Regex(@"^[A-Za-z0-9&=/?._~%-]+$");  // verify that the URL is made up of only valid chars
             if (!rx.IsMatch(m_http_url_string))
                 return false;
 

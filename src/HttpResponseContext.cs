@@ -112,7 +112,8 @@ namespace BraraVia
             {
                 m_Headers[HttpResponseHeader.ContentLength] = m_ContentLength64.ToString();
             }
-            writeline("HTTP/1.1 " + m_StatusCode.ToString() + " " + StatusCodes[m_StatusCode]);
+            // The caller's description goes first; a code with neither gets an empty reason phrase.
+            writeline("HTTP/1.1 " + m_StatusCode.ToString() + " " + (m_StatusDescription ?? (StatusCodes.ContainsKey(m_StatusCode) ? StatusCodes[m_StatusCode] : "")));
 
             foreach (string k in m_Headers.Keys)
             {

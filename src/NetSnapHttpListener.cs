@@ -37,10 +37,11 @@ namespace BraraVia {
         public void StartListening() {
             //start the TcpListener
             try {
-                // If the port cannot be bound, listening silently never begins and no accept is
-                // posted.
+                // If the port cannot be bound, listening never begins and no accept is posted; the
+                // reason is logged.
                 m_TcpListener.Start();
-            } catch (Exception) {
+            } catch (Exception e) {
+                Logger.Append(false, Logger.LogType.HHTP, "Could not listen on port " + m_port + ": " + e.Message);
                 return;
             }
             m_TcpListener.BeginAcceptTcpClient(new AsyncCallback(ConnectionReceivedCallback), m_TcpListener);
@@ -66,7 +67,8 @@ namespace BraraVia {
             } catch (ObjectDisposedException) { // this happens when the the stopListening state happens
                 return;
             } catch (Exception) {
-                return;
+                // a failed accept (e.g. a client that reset) still posts the next accept below
+                clientSocket = null;
             }
 
             if (clientSocket != null) {               
@@ -103,9 +105,9 @@ namespace BraraVia {
            
            //bookkeeping
             lock (m_lockObject) {
-                // Decremented on every path past a successful accept, even when the client came
-                // back null, so the count can go below zero in that case.
-                m_activeCount--;
+                // Only a connection that was counted is uncounted.
+                if (clientSocket != null)
+                    m_activeCount--;
             }
 
             if (clientSocket != null) {

@@ -382,9 +382,11 @@ namespace BraraVia
                 return; 
             }
 
-            // special filenames - just a number..
-           if (_request.Url.AbsolutePath[0] >= '0' && _request.Url.AbsolutePath[0] <= '9') {
-                SendHistoryImage(Int32.Parse(_request.Url.AbsolutePath));
+            // special filenames - just a number after the leading "/"..
+            int historyNumber;
+            if (Int32.TryParse(_request.Url.AbsolutePath.Substring(1), out historyNumber)) {
+                SendHistoryImage(historyNumber);
+                return;
             }
 
             if (_request.Url.AbsolutePath == "/")
@@ -684,7 +686,7 @@ namespace BraraVia
                 _response.AddHeader("Access-Control-Allow-Origin", "*");
                 // In applet mode no part headers are written, so frames are raw JPEGs separated
                 // only by the boundary line.
-                _response.ContentType = "Content-Type: video/x-netsnap";
+                _response.ContentType = "video/x-netsnap";
 		    }
 		    DebugShowHeaders(_response.Headers);
 		    if (!PushAppletMethod) {
@@ -1245,7 +1247,7 @@ namespace BraraVia
             DateTime now = DateTime.Now.ToUniversalTime();
             now = now.AddSeconds(offsetseconds);
             // Produces the HTTP date form in UTC, for example "Mon, 05 Jan 2015 14:03:09 GMT".
-            return now.ToString("ddd, dd MMM yyyy HH:mm:ss") + " GMT";
+            return now.ToString("ddd, dd MMM yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + " GMT";
         }
 
         private void SetContentType(string fname)

@@ -182,8 +182,8 @@ namespace BraraVia
         // main worker function
         public void Run()
         {
-            _running = true;
             httpListener = new NetSnapHttpListener(_CamList, _ServerOptions, _ListenerConfig);
+            _running = true;
             httpListener.StartListening();
 
             ActionNotifier.Action(ActionNotifier.ActionType.WebServerStarted);

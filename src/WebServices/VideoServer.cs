@@ -69,7 +69,8 @@ namespace BraraVia.WebServices
                 }
                 catch (Exception)
                 {
-                    return p;
+                    // a value that is not a number is skipped; the other parameters still count
+                    continue;
                 }
             }
             return p;
@@ -159,6 +160,7 @@ namespace BraraVia.WebServices
             g.DrawString(s, f, br, p);
 
             br.Dispose();
+            f.Dispose();
             g.Dispose();
         }
 
@@ -166,7 +168,7 @@ namespace BraraVia.WebServices
         {
             EncoderParameters encoderParameters = null;
             ImageCodecInfo Encoder=null;
-            ImageCodecInfo [] codecs = ImageCodecInfo.GetImageDecoders();
+            ImageCodecInfo [] codecs = ImageCodecInfo.GetImageEncoders();
             foreach(ImageCodecInfo codec in codecs)
             {
                 if (codec.FormatID == ImageFormat.Jpeg.Guid)

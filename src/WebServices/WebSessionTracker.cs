@@ -70,7 +70,8 @@ namespace BraraVia.WebServices
 
         public void SendChatMessage(string text)
         {
-            foreach(WebSession b in WebSessions)
+            // A copy taken under the lock, so sessions may come and go while the message is sent.
+            foreach(WebSession b in SessionList)
             {
                 if (b.SessionType == WebSessionType.WebSocketChat)
                 {
@@ -94,6 +95,7 @@ namespace BraraVia.WebServices
                             w.StopSession();
                         }
                         done = true;   // we got through the whole list
+                        WebSessions.Clear();
                     }
                 }
                 catch (Exception)
@@ -101,7 +103,6 @@ namespace BraraVia.WebServices
                     //don't care
                 }
             } while (!done);
-             WebSessions.Clear();
         }
     
         private void UpdateStreamingSessionCounter()

@@ -96,7 +96,9 @@ namespace BraraVia.WebServices
         internal async Task HandleRequests(onMessageTxtMessageDelegate del, onCloseSessionRequestDelegate onCloseHandler)
         {
             byte[] buffer = new byte[100];
+            byte[] pending = new byte[0];   // bytes read but not yet parsed as whole frames
             int bytesread;
+            int used;
 
             _OnMessage = del;
             _OnClose = onCloseHandler;
@@ -117,7 +119,10 @@ namespace BraraVia.WebServices
                     // This means that the connection was closed
                     break;
                 }
-                processRequest(buffer, bytesread);
+                // A frame may span several reads, and one read may hold several frames.
+                pending = pending.Concat(buffer.Take(bytesread)).ToArray();
+                while ((used = processRequest(pending, pending.Length)) > 0)
+                    pending = pending.Skip(used).ToArray();
                 if (StopSessionRequested)
                 {
                     close();
@@ -126,10 +131,15 @@ namespace BraraVia.WebServices
             };
         }
 
-        private void processRequest(byte[] data, int numDataBytes)
+        /// <summary>
+        /// Handles the first whole frame in data and returns its length, or 0 while the frame is
+        /// not complete.
+        /// </summary>
+        private int processRequest(byte[] data, int numDataBytes)
         {
             // Parse InPayload
             //
+            if (numDataBytes < 2) return 0;
             bool isFinalFrame = ((data[0] & 0x80)!=0);
             int fh = (int)(data[0] & 0x70);
 
@@ -142,31 +152,32 @@ namespace BraraVia.WebServices
             int DataLength;
             if (PayLoadLen == 127)
             {
-                if (numDataBytes < (LenHeaderBytes + 8)) return; // show we have all the bytes in the header
+                if (numDataBytes < (LenHeaderBytes + 8)) return 0; // show we have all the bytes in the header
 
                 DataLength = LittleEndianToInt(data.Skip(LenHeaderBytes).Take(8).ToArray());
                 LenHeaderBytes += 8;
             }
             else if (PayLoadLen == 126)
             {
-                if (numDataBytes < (LenHeaderBytes + 2)) return; // show we have all the bytes in the header
+                if (numDataBytes < (LenHeaderBytes + 2)) return 0; // show we have all the bytes in the header
                 DataLength = LittleEndianToInt(data.Skip(LenHeaderBytes).Take(2).ToArray());
                 LenHeaderBytes += 2;
             }
             else
                 DataLength = PayLoadLen;
 
-            if (numDataBytes < (LenHeaderBytes + 4)) return; // show we have all the bytes in the header
+            if (numDataBytes < (LenHeaderBytes + 4)) return 0; // show we have all the bytes in the header
 
             byte[] maskBytes = data.Skip(LenHeaderBytes).Take(4).ToArray();
             LenHeaderBytes += 4;
-            if (numDataBytes < (LenHeaderBytes + DataLength)) return; //show we have the length of the payload
+            if (numDataBytes < (LenHeaderBytes + DataLength)) return 0; //show we have the length of the payload
 
             IEnumerable<byte> msg_bytes = data
                 .Skip(LenHeaderBytes)
                 .Take(DataLength)
                 .Select((x, i) => (byte)(x ^ maskBytes[i % 4]));  //decode the message by unmasking it
             ProcessPayload(msg_bytes.ToArray(), msg_bytes.Count(), clientFrameType);
+            return LenHeaderBytes + DataLength;
         }
 
         private void ProcessPayload(byte[] data, int len, FrameType ft)
@@ -274,14 +285,15 @@ namespace BraraVia.WebServices
         {
             if (_closeSent == true)
                 return;
-            string text = "Good Bye";
-            SendFrameData(Encoding.UTF8.GetBytes(text), text.Length, FrameType.Close);
+            // The close payload starts with the status code 1000 (normal closure), then the reason.
+            byte[] payload = new byte[] { 0x03, 0xE8 }.Concat(Encoding.UTF8.GetBytes("Good Bye")).ToArray();
+            SendFrameData(payload, payload.Length, FrameType.Close);
             _closeSent = true;
         }
 
         internal  bool KeepAlive()
         {
-            if ((DateTime.Now - LastPingSentTime).TotalSeconds > 30)
+            if ((DateTime.Now - LastPingSentTime).TotalSeconds > _KeepAliveInterval)
             {
                 SendPing();
                 LastPingSentTime = DateTime.Now;

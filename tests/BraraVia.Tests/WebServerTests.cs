@@ -122,6 +122,8 @@ namespace BraraVia.Tests
             Assert.Equal(Served("index.htm"), index.Body);
 
             Assert.StartsWith("HTTP/1.1 404", Request("/nosuch.htm").Head);
+            // hyphen, tilde and percent-encoding are valid in a URL
+            Assert.StartsWith("HTTP/1.1 404", Request("/no-such~page%20.htm").Head);
             Assert.StartsWith("HTTP/1.1 404", Request("/../BraraVia.exe.config").Head);
         }
 
@@ -281,6 +283,13 @@ namespace BraraVia.Tests
             Assert.DoesNotContain("<b>hello", toBob);
             Assert.Contains("hello", ReceiveText(ann));
 
+            // a message longer than one read, in frames that arrive together
+            string longText = new string('x', 300);
+            SendText(ann, "text:" + longText);
+            SendText(ann, "text:again");
+            Assert.Contains(longText, ReceiveText(bob));
+            Assert.Contains("again", ReceiveText(bob));
+
             ann.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait(5000);
             bob.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait(5000);
             Assert.Equal(WebSocketState.Closed, ann.State);
@@ -303,10 +312,10 @@ namespace BraraVia.Tests
             // the test pattern with "Invalid Camera Number" written on it, then the close
             Assert.Equal(WebSocketMessageType.Binary, first.Key);
             Assert.Equal(new Size(320, 240), Image.FromStream(new MemoryStream(first.Value)).Size);
-            // the server's Close frame carries no status code, so the client ends the connection as faulted
-            Exception closed = Record.Exception(() => Receive(bad));
-            Assert.IsType<WebSocketException>(closed == null ? null : closed.GetBaseException());
-            Assert.NotEqual(WebSocketState.Open, bad.State);
+            // then the server's Close frame with a normal closure
+            Assert.Equal(WebSocketMessageType.Close, Receive(bad).Key);
+            Assert.Equal(WebSocketCloseStatus.NormalClosure, bad.CloseStatus);
+            bad.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait(5000);
         }
     }
 }
