@@ -94,8 +94,8 @@ namespace BraraVia.Recording
             }
             _recording = true;
             // The rotator thread is started only after the encoder runs, so a failed start leaves
-            // no thread behind.
-            // Set before the thread runs, so a Stop right after Start is not undone by it.
+            // no thread behind. Its flag is set before it runs, so a Stop right after Start is not
+            // undone by the thread.
             _bRunTimerThread = true;
             rotatorThread = new Thread(new ParameterizedThreadStart(TimerWorker));
             rotatorThread.Name = "Rotator - Cam: " + _cameraControl.FriendlyName;

@@ -76,7 +76,8 @@ namespace BraraVia.Tests
                     Directory.CreateDirectory(Path.Combine(cam, "CAM2" + now.AddSeconds(i).ToString("-yy-MM-dd-HH-mm-ss") + ".mp4"));
             });
             string first = files.Single(File.Exists);
-            Assert.True(int.Parse(Probe(first).Split(',')[2]) > 30, "frames: " + Probe(first));
+            string probe = Probe(first);
+            Assert.True(int.Parse(probe.Split(',')[2]) > 30, "frames: " + probe);
         }
 
         private static string OldAndNew(string folder)
