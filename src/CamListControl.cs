@@ -17,11 +17,11 @@ namespace BraraVia
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="camControl">Basically a camera entry in combobox</param>
+        /// <param name="camSetting">Basically a camera entry in combobox</param>
         /// <param name="CamID">Camera number</param>
-        public CamListComboEntryItem(CameraSettings camControl, ushort CamID)
+        public CamListComboEntryItem(CameraSettings camSetting, ushort CamID)
         {
-            _CamSetting = camControl;
+            _CamSetting = camSetting;
             _CamID = CamID;
 
             // The list number is one-based and right-aligned to two characters, so camera id 0
@@ -43,7 +43,7 @@ namespace BraraVia
         /// <summary>
         /// Returns the camera settings
         /// </summary>
-        public CameraSettings CamControl
+        public CameraSettings CamSetting
         {
             get
             {

@@ -95,8 +95,7 @@ namespace BraraVia
         {
             // A new camera's number is the current count, which keeps numbers matching list
             // positions. For example, with 3 cameras the new one gets 3.
-            UInt16 unNextNum = (UInt16)_EditedConfigRecord.CameraSettingsList.Count;
-            return unNextNum;
+            return (UInt16)_EditedConfigRecord.CameraSettingsList.Count;
 
         }
 
@@ -140,7 +139,7 @@ namespace BraraVia
                 ControlValueChanged(this, null);
             }
             else
-                MessageBox.Show(this, "Camera count exceeds license. Please upgrade your license to add more cameras.", "Max Camera count reached", MessageBoxButtons.OK, MessageBoxIcon.Information); ;
+                MessageBox.Show(this, "Camera count exceeds license. Please upgrade your license to add more cameras.", "Max Camera count reached", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
         }
         private void bSource_Click(object sender, EventArgs e)
@@ -154,7 +153,7 @@ namespace BraraVia
                 {
                     WDMCamControlBase camControl = WDMCamControl.BuildCamControl(cameraSelected, this);
                     int CamNumber = (int)lvCamList.SelectedItems[0].Tag;
-                    CameraSettings cameraSettings = new CameraSettings((UInt16)CamNumber, camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isNetsnapIPCam); ;
+                    CameraSettings cameraSettings = new CameraSettings((UInt16)CamNumber, camControl.UniqueID, camControl.FriendlyName, 320, 240, camControl.isNetsnapIPCam);
                     // Cancelling the options dialog for an IP camera leaves the row unchanged.
                     if (camControl.isNetsnapIPCam)
                     {
@@ -253,7 +252,7 @@ namespace BraraVia
                 return;
 
             camList.CamSetting = camSettings;
-            _EditedConfigRecord.SetCamConfigRecord(camSettings, (UInt16)camSettings.CamNumber);
+            _EditedConfigRecord.SetCamConfigRecord(camSettings, camSettings.CamNumber);
             ControlValueChanged(this, null);
 
         }
@@ -545,7 +544,7 @@ namespace BraraVia
             if (fontDialog1.ShowDialog() == DialogResult.OK)
             {
                 this.currentFont = this.fontDialog1.Font;
-            };
+            }
             // This runs even when the font dialog is cancelled, so the preview redraws and Save
             // enables either way.
             ControlValueChanged(this, null);
@@ -577,7 +576,7 @@ namespace BraraVia
             // The caption is placed within a 320x240 area, which matches the preview box, using
             // the corner picked in capPositioner1. The background rectangle is then sized to the
             // measured text at that point.
-            ptText = (PointF)Utility.GetOverlayPositionCoordinates(pname, // Text to draw.
+            ptText = Utility.GetOverlayPositionCoordinates(pname, // Text to draw.
                 new Rectangle(0, 0, 320, 240), // Rectangle to paint on
                  this.capPositioner1.SelectedPosition,   // Caption position
                 FontRec(currentFont.Name, currentFont.Style, currentFont.Unit, currentFont.SizeInPoints));
@@ -626,7 +625,7 @@ namespace BraraVia
         {
             if (_CurrentCamSelected == null)
                 return;
-            if (_CurrentCamSelected.CamControl == null)
+            if (_CurrentCamSelected.CamSetting == null)
                 return;
             // This flag keeps ControlValueChanged from marking the dialog modified while controls
             // are filled from the stored camera.
@@ -634,28 +633,28 @@ namespace BraraVia
 
             // A stored format outside the enum falls back to MP4. The SelectedIndex cast below
             // relies on the enum values matching the order of the cbVideoFormat items.
-            if (!Enum.IsDefined(typeof(RecordingFormat), _CurrentCamSelected.CamControl.VideoRecordingFormat))
-                _CurrentCamSelected.CamControl.VideoRecordingFormat = RecordingFormat.MP4;
+            if (!Enum.IsDefined(typeof(RecordingFormat), _CurrentCamSelected.CamSetting.VideoRecordingFormat))
+                _CurrentCamSelected.CamSetting.VideoRecordingFormat = RecordingFormat.MP4;
 
             tbDaysToKeep.Text = _GeneralOptions.Other.DaysToKeep.ToString();
-            cbEnableRecording.Checked = _CurrentCamSelected.CamControl.EnableRecording;
-            cbVideoFormat.SelectedIndex = (int)_CurrentCamSelected.CamControl.VideoRecordingFormat;
+            cbEnableRecording.Checked = _CurrentCamSelected.CamSetting.EnableRecording;
+            cbVideoFormat.SelectedIndex = (int)_CurrentCamSelected.CamSetting.VideoRecordingFormat;
             // MaxSecondsPerSegment is stored in seconds and shown in whole minutes using integer
             // division. For example, 1800 shows as 30, and 90 shows as 1.
-            tbMaxFileDuration.Text = (_CurrentCamSelected.CamControl.MaxSecondsPerSegment / 60).ToString();
-            bTextColor.BackColor = _CurrentCamSelected.CamControl.CaptionTextColor;
-            bBackgroundColor.BackColor = _CurrentCamSelected.CamControl.CaptionTextBackground;
-            tbCaptionText.Text = _CurrentCamSelected.CamControl.CaptionText;
+            tbMaxFileDuration.Text = (_CurrentCamSelected.CamSetting.MaxSecondsPerSegment / 60).ToString();
+            bTextColor.BackColor = _CurrentCamSelected.CamSetting.CaptionTextColor;
+            bBackgroundColor.BackColor = _CurrentCamSelected.CamSetting.CaptionTextBackground;
+            tbCaptionText.Text = _CurrentCamSelected.CamSetting.CaptionText;
             // The date and time enums are used directly as combo indices, so their values must
             // follow the item order in the designer lists.
-            cbDateFormat.SelectedIndex = (int)_CurrentCamSelected.CamControl.DateStampFormat;
-            cbTimeFormat.SelectedIndex = (int)_CurrentCamSelected.CamControl.TimeStampFormat;
-            this.currentCapPosition = _CurrentCamSelected.CamControl.CapPosition;
-            this.capPositioner1.SelectedPosition = _CurrentCamSelected.CamControl.CapPosition;
+            cbDateFormat.SelectedIndex = (int)_CurrentCamSelected.CamSetting.DateStampFormat;
+            cbTimeFormat.SelectedIndex = (int)_CurrentCamSelected.CamSetting.TimeStampFormat;
+            this.currentCapPosition = _CurrentCamSelected.CamSetting.CapPosition;
+            this.capPositioner1.SelectedPosition = _CurrentCamSelected.CamSetting.CapPosition;
 
             // The font is rebuilt from the stored record each time a camera is loaded.
-            currentFont = new Font(_CurrentCamSelected.CamControl.CaptionFontRecord.FamilyName, _CurrentCamSelected.CamControl.CaptionFontRecord.EmSize,
-                _CurrentCamSelected.CamControl.CaptionFontRecord.Style, _CurrentCamSelected.CamControl.CaptionFontRecord.Unit);
+            currentFont = new Font(_CurrentCamSelected.CamSetting.CaptionFontRecord.FamilyName, _CurrentCamSelected.CamSetting.CaptionFontRecord.EmSize,
+                _CurrentCamSelected.CamSetting.CaptionFontRecord.Style, _CurrentCamSelected.CamSetting.CaptionFontRecord.Unit);
             DrawFontOnImageBox(currentFont);
 
             bPopulatingListBox = false;
@@ -665,34 +664,34 @@ namespace BraraVia
         {
             if (_CurrentCamSelected != null)
             {
-                if (_CurrentCamSelected.CamControl == null)
+                if (_CurrentCamSelected.CamSetting == null)
                     return;
 
                 // DaysToKeep is a general option rather than a per-camera one. It is still written
                 // back whenever any camera's values are saved.
                 _GeneralOptions.Other.DaysToKeep = Int32.Parse(this.tbDaysToKeep.Text);
-                _CurrentCamSelected.CamControl.EnableRecording = cbEnableRecording.Checked;
+                _CurrentCamSelected.CamSetting.EnableRecording = cbEnableRecording.Checked;
                 // These are the reverse casts. The combo index becomes the enum value, so the item
                 // order and the enum order must stay aligned.
-                _CurrentCamSelected.CamControl.VideoRecordingFormat = (RecordingFormat)cbVideoFormat.SelectedIndex;
+                _CurrentCamSelected.CamSetting.VideoRecordingFormat = (RecordingFormat)cbVideoFormat.SelectedIndex;
                 // Minutes are converted back to seconds, so 15 becomes 900. Parse throws on text
                 // that is not a UInt16. The validator and the bPendingErrors checks in the
                 // selection handlers keep rejected text from reaching this line through a camera
                 // switch.
-                _CurrentCamSelected.CamControl.MaxSecondsPerSegment = UInt16.Parse(tbMaxFileDuration.Text) * 60;
-                _CurrentCamSelected.CamControl.CaptionTextColor = bTextColor.BackColor;
-                _CurrentCamSelected.CamControl.CaptionTextBackground = bBackgroundColor.BackColor;
-                _CurrentCamSelected.CamControl.CaptionText = tbCaptionText.Text;
-                _CurrentCamSelected.CamControl.DateStampFormat = (CaptionDateStampFormat)cbDateFormat.SelectedIndex;
-                _CurrentCamSelected.CamControl.TimeStampFormat = (CaptionTimeStampFormat)cbTimeFormat.SelectedIndex;
+                _CurrentCamSelected.CamSetting.MaxSecondsPerSegment = UInt16.Parse(tbMaxFileDuration.Text) * 60;
+                _CurrentCamSelected.CamSetting.CaptionTextColor = bTextColor.BackColor;
+                _CurrentCamSelected.CamSetting.CaptionTextBackground = bBackgroundColor.BackColor;
+                _CurrentCamSelected.CamSetting.CaptionText = tbCaptionText.Text;
+                _CurrentCamSelected.CamSetting.DateStampFormat = (CaptionDateStampFormat)cbDateFormat.SelectedIndex;
+                _CurrentCamSelected.CamSetting.TimeStampFormat = (CaptionTimeStampFormat)cbTimeFormat.SelectedIndex;
 
                 // EmSize is taken from Size, which is in the font's own Unit, so the two are
                 // stored as a pair.
-                _CurrentCamSelected.CamControl.CaptionFontRecord.FamilyName = currentFont.Name;
-                _CurrentCamSelected.CamControl.CaptionFontRecord.Style = this.currentFont.Style;
-                _CurrentCamSelected.CamControl.CaptionFontRecord.Unit = this.currentFont.Unit;
-                _CurrentCamSelected.CamControl.CaptionFontRecord.EmSize = currentFont.Size;
-                _CurrentCamSelected.CamControl.CapPosition = capPositioner1.SelectedPosition;
+                _CurrentCamSelected.CamSetting.CaptionFontRecord.FamilyName = currentFont.Name;
+                _CurrentCamSelected.CamSetting.CaptionFontRecord.Style = this.currentFont.Style;
+                _CurrentCamSelected.CamSetting.CaptionFontRecord.Unit = this.currentFont.Unit;
+                _CurrentCamSelected.CamSetting.CaptionFontRecord.EmSize = currentFont.Size;
+                _CurrentCamSelected.CamSetting.CapPosition = capPositioner1.SelectedPosition;
             }
 
         }
