@@ -162,9 +162,6 @@ namespace BraraVia
         /// </summary>
         private void InitializeCamSelectRadioButtons() 
         {
-
-            int index = 0;
-
             CamRadioButtonList = new List<System.Windows.Forms.RadioButton>();
 
             foreach (Control c in gpCam.Controls)
@@ -176,7 +173,6 @@ namespace BraraVia
                     CamRadioButtonList.Add(r);
 
                     r.Tag = null;
-                    index++;
 
                     r.Enabled = false;
                 }
@@ -411,7 +407,7 @@ namespace BraraVia
                     // Intitalize returns 0 on success, and only then is Start called. A camera
                     // that fails is reported but stays in the list and the panel. The recordings
                     // folder comes from the options, which is why the options load earlier.
-                    if (cc.Intitalize(GeneralOptions.Other.RecordingsFolderPath) == 0)
+                    if (cc.Intitalize(GeneralOptions.Other.RecordingsFolderPath) == WDMErrorCode.NoError)
                     {
                         cc.Start();
                     }
@@ -2144,9 +2140,7 @@ namespace BraraVia
 
             WDMCamControlBase ctrl = MultiViewPanel.SelectedCamera.CameraControl;
 
-            bool bIsRecording = ctrl.Recording;
-
-            if (bIsRecording)
+            if (ctrl.Recording)
             {
                 StopRecorder(ctrl);
             }
