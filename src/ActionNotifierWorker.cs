@@ -80,7 +80,6 @@ namespace BraraVia {
         /// </summary>
         public void Run ()
         {
-            ActionSourceEvent tage;
             bool haveAction;
 
             while (!_ShutDown)
@@ -92,8 +91,7 @@ namespace BraraVia {
                     if (ActionQueue.Count > 0)
                     {
                         haveAction = true;
-                        tage = ActionQueue.Dequeue();
-                        HandleAction(tage);
+                        HandleAction(ActionQueue.Dequeue());
                     }
                     else
                         haveAction = false;
@@ -308,11 +306,11 @@ namespace BraraVia {
         private void UpdateImagesServedCount ()
         {
             if (_StatusLine.InvokeRequired) {
-                _StatusLine.BeginInvoke (new UpdateServedCountDelegate (updateStreamsMethod));
+                _StatusLine.BeginInvoke (new UpdateServedCountDelegate (updateServedMethod));
             }
         }
 
-        public  void updateStreamsMethod ()
+        public  void updateServedMethod ()
         {
             _SrvdBox.Text = ServedCount.ToString ();
         }
