@@ -5,12 +5,11 @@ namespace BraraVia
 	{
 		public static String VersionNumberToString(int num)
 		{
-			int num0 = (int)(num/1000);
-			int num1 = (int)( (num-num0*1000)/100 );
-			int num2 = (int)( (num-num0*1000-num1*100)/10 );
-			int num3 = (int)( num-num0*1000-num1*100-num2*10 );
-			string sVerNumber = num0.ToString()+"."+num1.ToString()+"."+num2.ToString()+"."+num3.ToString();
-			return sVerNumber;
+			int num0 = num/1000;
+			int num1 = (num-num0*1000)/100;
+			int num2 = (num-num0*1000-num1*100)/10;
+			int num3 = num-num0*1000-num1*100-num2*10;
+			return num0.ToString()+"."+num1.ToString()+"."+num2.ToString()+"."+num3.ToString();
 		}
 		
 		public static int VersionNumberToInt(String sVerNumber)

@@ -42,7 +42,6 @@ namespace BraraVia
             EndPoint ep=null;
 
             string sIP;
-            string sInt;
 
             TcpClient tcpc = new TcpClient();
 
@@ -88,9 +87,7 @@ namespace BraraVia
                 sIP = ep.ToString();
                 int i = sIP.IndexOf(":");
                 //besides the IP address the client's local endpoint also specifies the port number
-                sInt = sIP.Remove(i);
-
-                return sInt;
+                return sIP.Remove(i);
             }
         }
 
@@ -103,7 +100,7 @@ namespace BraraVia
             try
             {
                 IStaticPortMappingCollection pmc = NatMgr.StaticPortMappingCollection;
-                pmc.Remove((int)port, "TCP");
+                pmc.Remove(port, "TCP");
             }
             catch (Exception)
             {
@@ -127,7 +124,7 @@ namespace BraraVia
                 IStaticPortMappingCollection pmc = NatMgr.StaticPortMappingCollection;
                 if (pmc != null)
                 {
-                    pmc.Add((int)port, "TCP", (int)port, sLocalIP, true, "BraraVia (" + sLocalIP + ")");
+                    pmc.Add(port, "TCP", port, sLocalIP, true, "BraraVia (" + sLocalIP + ")");
                 }
                 else
                 {
