@@ -126,7 +126,7 @@ namespace BraraVia.PanTiltZoom
         /// gets a PTZItem even when min equals max, but counts as supported only when the range is
         /// not empty.
         /// </summary>
-        private bool SetCapCapControlValues()
+        private bool SetCameraControlValues()
         {
             _bSupportsPan = _bSupportsTilt = _bSupportsZoom = false;
             if (CamControl.Camera.hasControl == false)
@@ -204,7 +204,7 @@ namespace BraraVia.PanTiltZoom
 
         private bool TestCameraControlSupport()
         {
-            return SetCapCapControlValues();
+            return SetCameraControlValues();
         }
 
         private bool TestLogitechPTZSupport()
@@ -239,9 +239,7 @@ namespace BraraVia.PanTiltZoom
 
                 km = (KSPROPERTY_LP1_VERSION_S)Marshal.PtrToStructure(kmPtr, typeof(KSPROPERTY_LP1_VERSION_S));
 
-                bool bSupported = false;
-
-                return bSupported;
+                return false;
             }
             finally
             {
@@ -517,8 +515,7 @@ namespace BraraVia.PanTiltZoom
             int iTiltValue;
             if (_bUsesRelative)
             {
-                iTiltValue = _iRelativeTiltPos;
-                return iTiltValue;
+                return _iRelativeTiltPos;
             }
 
             DsNetSnap.CameraControlFlags iFlags = 0;
