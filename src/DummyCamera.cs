@@ -7,7 +7,7 @@ namespace BraraVia
     /// </summary>
     public class DummyCamera : WDMCamControlBase
     {
-        private Bitmap _tBitMap = new Bitmap(320, 240) { };
+        private Bitmap _tBitMap = new Bitmap(320, 240);
 
         public DummyCamera ()
         {

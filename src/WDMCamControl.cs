@@ -321,7 +321,7 @@ namespace BraraVia
 			{
 				// Any exception while building the capture graph is reported as 1. In that case
 				// the ip camera settings, the caption and ptz are not set up.
-				return 1;
+				return WDMErrorCode.CamInitializeFailed;
 			}
 
 			if (Camera.isNetsnapIPCam)
@@ -343,7 +343,7 @@ namespace BraraVia
 			_OverlayPosition = CamConfigRecord.CapPosition;
 
 			//initialize ptz controller 
-			if (hr == 0)
+			if (hr == WDMErrorCode.NoError)
 			{
 				_ptzController = new PanTiltZoom.PtzModule(this, CamConfigRecord.FriendlyName);
 			}
@@ -649,10 +649,9 @@ namespace BraraVia
 		{
 			_currentlyCaptureingImage = true;
 			Bitmap bMap = _camera.CurrentFrame;
-			double dTime = _camera.ImageTime;
+			ImageTime = _camera.ImageTime;
 			_currentlyCaptureingImage = false;
 
-			ImageTime = dTime;
 			return bMap;
 		}
 

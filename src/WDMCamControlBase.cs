@@ -146,10 +146,8 @@ namespace BraraVia
         public virtual Bitmap CaptureImage(out double ImageTime)
         {
             // this method should be override to return a capture frame
-            double dTime = 0;
-            Bitmap b = null;
-            ImageTime = dTime;
-            return b;
+            ImageTime = 0;
+            return null;
         }
 
         /// <summary>
@@ -183,7 +181,7 @@ namespace BraraVia
                 }
             }
             else
-                r = 3;
+                r = WDMErrorCode.RecorderExists;
 
             return r;
         }
