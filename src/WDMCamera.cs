@@ -507,16 +507,16 @@ namespace BraraVia
 
             // lock source and destination rectangle memory 
             // copy memory from Source to destination 
-            BitmapData srcData = bmDst.LockBits(new Rectangle(0,0, _videoWidth, _videoHeight),
+            BitmapData destData = bmDst.LockBits(new Rectangle(0,0, _videoWidth, _videoHeight),
                                                 ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
-            IntPtr dstplaceholder = srcData.Scan0;
+            IntPtr dstplaceholder = destData.Scan0;
 
             lock(_CaptureLock)
             {
-               BitmapData destData = m_Frame.LockBits(new Rectangle(0,0, _videoWidth, _videoHeight),
+               BitmapData srcData = m_Frame.LockBits(new Rectangle(0,0, _videoWidth, _videoHeight),
                                                       ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                IntPtr srcplaceholder = destData.Scan0;
+                IntPtr srcplaceholder = srcData.Scan0;
 
                 // For 320x240 RGB24: 960 * 240 = 230400 bytes. It assumes GDI+ row padding equals
                 // _stride, which holds when width * 3 is a multiple of 4.
@@ -525,8 +525,8 @@ namespace BraraVia
                 CopyMemory(dstplaceholder  , srcplaceholder , size);
               
                 // unlock
-                m_Frame.UnlockBits(destData);
-                bmDst.UnlockBits(srcData);
+                m_Frame.UnlockBits(srcData);
+                bmDst.UnlockBits(destData);
 
                 // it's bottom up ; change it
                 bmDst.RotateFlip(RotateFlipType.Rotate180FlipX);
@@ -900,7 +900,7 @@ namespace BraraVia
             DsError.ThrowExceptionForHR(hr);
 
             // Create and display the OlePropertyFrame
-            object oDevice = (object)dev;
+            object oDevice = dev;
                         
             // Modal; returns when the user closes the frame. Passes exactly one object and all of
             // its page CLSIDs.
