@@ -86,8 +86,7 @@ namespace BraraVia.Recording
             // Each Start builds a new time-stamped file name, so restarts never reuse a file.
             EncoderJob1.Init(CurrentRecordingFileName, _cameraControl);
             ActiveEncoder = EncoderJob1;
-            bool ret = EncoderJob1.Run();
-            if (!ret)
+            if (!EncoderJob1.Run())
             {
                 _recording = false;
                 return RecorderErrorCode.InitFailed;
@@ -119,7 +118,7 @@ namespace BraraVia.Recording
 
             _recording = false;
 
-            return 0;
+            return RecorderErrorCode.NoError;
         }
 
         private bool BuildCaptureFileName()

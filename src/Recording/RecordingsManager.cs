@@ -164,10 +164,10 @@ namespace BraraVia.Recording
 
         }
 
-        private void DeleteOldRecordings(string fn)
+        private void DeleteOldRecordings(string directory)
         {
             // Keep files of the last DaysToLive days, Move the rest to ReceycleBin
-            var tempFiles = from file in Directory.EnumerateFiles(fn)
+            var tempFiles = from file in Directory.EnumerateFiles(directory)
                             where (file.ToLower().Contains(".mp4") || file.ToLower().Contains(".avi") || file.ToLower().Contains(".mpg")) &&
                                ((DateTime.Now) - File.GetLastWriteTime(file) > TimeSpan.FromDays(_DaysToLive))
                             select file;
@@ -196,12 +196,7 @@ namespace BraraVia.Recording
         {
             // Only the direct subfolders are scanned, so files in the root itself are never
             // cleaned.
-            var tempFiles = from dir in Directory.EnumerateDirectories(_RecordingsPath)
-                            select dir;
-
-            List<string> AllDirs = new List<string>(tempFiles);
-
-            return AllDirs;
+            return new List<string>(Directory.EnumerateDirectories(_RecordingsPath));
         }
     }
 }
