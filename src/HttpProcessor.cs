@@ -16,7 +16,6 @@ namespace BraraVia {
         }
 
         private void FlushInputStream() {
-            int numbytes = 0;
             // A short read timeout makes the drain end soon after the client stops sending; the
             // timeout exception ends the loop.
             Request.InputStream.ReadTimeout = 100;
@@ -24,7 +23,6 @@ namespace BraraVia {
                 int b = Request.InputStream.ReadByte();
                 while (b != -1) {
                     b = Request.InputStream.ReadByte();
-                    numbytes++;
                 }
             }
             catch (Exception) {}
@@ -36,7 +34,6 @@ namespace BraraVia {
         /// </summary>
         public void process() {
             bool keepGoing = false;
-            int inner_count = 0;
             do { 
                 if (client.Connected) {
                    //fresh set for the request
@@ -75,7 +72,6 @@ namespace BraraVia {
                 else {
                     //hande a single web request            
                     try {
-                        inner_count++;
                         // Exceptions from page handling are swallowed so this thread still reaches
                         // the listener's bookkeeping and socket close.
                         keepGoing = handleWebRequest(false);  

@@ -89,7 +89,7 @@ namespace BraraVia {
             try {
                 // Each callback re-arms the accept before serving its own client, so the next
                 // browser is accepted while this one is still served on this thread.
-                m_TcpListener.BeginAcceptTcpClient(new AsyncCallback(ConnectionReceivedCallback), (object)null);
+                m_TcpListener.BeginAcceptTcpClient(new AsyncCallback(ConnectionReceivedCallback), null);
             } catch (Exception ExceptionData){                
                 Logger.Append(true, Logger.LogType.HHTP, "BeginAccept exception: " + ExceptionData.Message);
             }
