@@ -507,8 +507,8 @@ namespace BraraVia
 
         private Bitmap GetImage()
         {
-            double frameRate;
-            Bitmap frame = activeCam.CaptureImage(out frameRate);
+            double imageTime;
+            Bitmap frame = activeCam.CaptureImage(out imageTime);
 
             if (frame != null)
             {
@@ -941,11 +941,11 @@ namespace BraraVia
 
         private bool ProcessPostedData(HttpRequestContext request)
         {
-            int p, t, z, m, s;
+            int p, t, z, sessionId, lockRequest;
 
             // Posted moves use lockRequest 2, so a POST never takes or releases the lock. Fields
             // the body omits default to 0 rather than to the current position.
-            m = 0; s = 2; t = 0; p = 0; z = 0;
+            sessionId = 0; lockRequest = 2; t = 0; p = 0; z = 0;
 
 
             System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
@@ -1011,13 +1011,13 @@ namespace BraraVia
                         z = Convert.ToInt32(pair[1]);
                         break;
                     case "sessionid":
-                        m = Convert.ToInt32(pair[1]);
+                        sessionId = Convert.ToInt32(pair[1]);
                         break;
                 }
             }
 
             // move the rcm motors...
-            RCMActions(p, t, z, m, s);
+            RCMActions(p, t, z, sessionId, lockRequest);
             return true;
         }
 
@@ -1274,14 +1274,12 @@ namespace BraraVia
             mime.Add(".ts", "video/mp2t");
             mime.Add(".m3u8", "application/x-mpegURL");
 
-            string contentType;
             try
             {
                 // An extension not in the table throws KeyNotFoundException, which falls back to
                 // text/plain. Extension matching is case-sensitive, so ".JPG" also ends up as
                 // text/plain.
-                contentType = mime[Path.GetExtension(fname)];
-                _response.ContentType = contentType;
+                _response.ContentType = mime[Path.GetExtension(fname)];
             }
             catch (Exception)
             {
