@@ -41,29 +41,28 @@ namespace BraraVia.WebServices
 
         VideoOptions ParseParameters( HttpRequestContext Request)
         {
-            HttpRequestContext rs = Request;
             VideoOptions p = new VideoOptions();
             p.scale = 100;
             p.camera = 0;
             p.compress = 33;
-            foreach (string k in rs.QueryString)
+            foreach (string k in Request.QueryString)
             {
                 string key = k.ToLower();
                 try
                 {
                     if (key == "scale")
                     {
-                        int scale = Convert.ToInt32(rs.QueryString[k]);
+                        int scale = Convert.ToInt32(Request.QueryString[k]);
                         if (scale >= 10 && scale <= 100) p.scale = scale;
                     }
                     else if (key == "compress")
                     {
-                        int i = Convert.ToInt32(rs.QueryString[k]);
+                        int i = Convert.ToInt32(Request.QueryString[k]);
                         if (i >= 10 && i <= 100) p.compress = i;
                     }
                     else if (key == "camera")
                     {
-                        int i = Convert.ToInt32(rs.QueryString[k]);
+                        int i = Convert.ToInt32(Request.QueryString[k]);
                         if (i >= 1 && i <= 10) p.camera = i - 1;
                     }
                 }
@@ -101,7 +100,7 @@ namespace BraraVia.WebServices
                 VideoOptions o = ParseParameters(Request);
                 RequestHandlerTask = HandleRequests(OnMessage, null);
                 KeepAliveInterval = 90;
-                _StreamLimitExceeded = StreamLimitReached; ;
+                _StreamLimitExceeded = StreamLimitReached;
                 VideoTask = Task.Factory.StartNew(() => { VideoStreamerJob(this, _CamList, o); });
             }
         }
@@ -128,9 +127,9 @@ namespace BraraVia.WebServices
 
         static Bitmap GetImage(WDMCamControlBase Cam, VideoOptions options)
         {
-            double d;
-            Bitmap n = Cam.CaptureImage(out d);
-            if (n == null)
+            double imageTime;
+            Bitmap frame = Cam.CaptureImage(out imageTime);
+            if (frame == null)
             {
                 return null;
             }
@@ -143,8 +142,8 @@ namespace BraraVia.WebServices
             }
             Bitmap bitmap = new Bitmap(targetwidth, targetheight);
             Graphics g = Graphics.FromImage(bitmap);
-            g.DrawImage(n, 0, 0, targetwidth, targetheight);
-            n.Dispose();
+            g.DrawImage(frame, 0, 0, targetwidth, targetheight);
+            frame.Dispose();
             g.Dispose();
             return bitmap;
         }
@@ -176,7 +175,7 @@ namespace BraraVia.WebServices
                     Encoder = codec;
                     System.Drawing.Imaging.Encoder myEncoder= System.Drawing.Imaging.Encoder.Quality;
                      encoderParameters = new EncoderParameters(1);
-                    EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, (long)vo.compress);
+                    EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, vo.compress);
                      encoderParameters.Param[0] = myEncoderParameter;
                 }
             }

@@ -143,7 +143,7 @@ namespace BraraVia.WebServices
             bool isFinalFrame = ((data[0] & 0x80)!=0);
             int fh = (int)(data[0] & 0x70);
 
-            FrameType clientFrameType = (FrameType)(byte)(data[0] & 0x0f);  // 8 = close request, 1 = text frame, 2 = binary frame
+            FrameType clientFrameType = (FrameType)(data[0] & 0x0f);  // 8 = close request, 1 = text frame, 2 = binary frame
 
             bool isMasked = ((data[1] & 0x80) > 0);
             int PayLoadLen = (data[1] & 0x7F);
